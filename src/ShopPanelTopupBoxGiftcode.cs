@@ -1,0 +1,23 @@
+using UnityEngine;
+using UnityEngine.UI;
+using DG.Tweening;
+
+public class ShopPanelTopupBoxGiftcode : ShopPanelBox {
+    [SerializeField] InputField m_InputGiftcode;
+
+    public void DoSend() {
+        string s = m_InputGiftcode.text;
+        // A null or empty code never reaches the server.
+        if (string.IsNullOrEmpty(s)) {
+            Toast.Show("Provide a Giftcode", 2.0f);
+            return;
+        }
+        Game.main.session.GetGiftcode(s);
+        // Clears the box right after sending, before any reply arrives.
+        DoReset();
+    }
+
+    protected override void DoReset() {
+        m_InputGiftcode.text = null;
+    }
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// No members of its own; all behaviour comes from ShopPanelBox.
+/// </summary>
+public class ShopPanelTopupBoxHistory : ShopPanelBox
+{
+}
