@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using strBetInfos = Game.GameHandler.strBetInfos;
 using bem.proto;
 
 

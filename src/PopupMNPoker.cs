@@ -287,7 +287,7 @@ public class PopupMNPoker : GameListener {
         GameObject go = Util.LoadPrefabWithParent("Prefabs/Game/KoinEffect", m_PanelEffect);
 
         KoinEffect script = go.GetComponent<KoinEffect>();
-        script.SetText("+" + Util.FormatKoinK(money));
+        script.SetText("+" + Util.FormatKoinK(money), true);
         script.anchoredPosition = new Vector2(0, -100);
 
         script.rectTransform.DOAnchorPosY(0, duration).OnComplete(() => {
@@ -311,7 +311,7 @@ public class PopupMNPoker : GameListener {
         GameObject go = Util.LoadPrefabWithParent("Prefabs/Game/LabelEffect", m_PanelEffect);
 
         LabelEffect script = go.GetComponent<LabelEffect>();
-        script.SetText(msg);
+        script.SetText(msg, true);
         script.anchoredPosition = Vector2.zero;
         script.localScale = new Vector3(1.5f, 1.5f);
 

@@ -233,7 +233,7 @@ public class PopupMNSMClub33 : GameListener
                     PopupSMAward.ShowAwardBigwin(Util.GetNameFromCode(gamecodeParent), sumResult);
             foreach (var item in lstSMPayWinData)
             {
-                m_SMPanelMain.SetLineData(item.index);
+                m_SMPanelMain.SetLineData(item.index, true);
                 // Records with more symbols than the panel has columns are skipped entirely, not
                 // partly animated.
                 if (item.numSymbol <= m_SMPanelMain.GetNumColumn())
@@ -242,7 +242,7 @@ public class PopupMNSMClub33 : GameListener
                         // The record's line index picks a DIRECT_LINE row and i picks the reel.
                         // The table has 20 rows and 3 columns, so the index must be 0–19.
                         var x = DIRECT_LINE[item.index, i];
-                        m_SMPanelMain.SetWinAnim(i, x);
+                        m_SMPanelMain.SetWinAnim(i, x, -1);
                     }
             }
 

@@ -531,7 +531,7 @@ public class PopupMNTX : GameListener
         SoundHandler.main.PlaySFX("money");
         GameObject koin = Util.LoadPrefabWithParent("Prefabs/Game/KoinEffect", m_PanelEffect);
         KoinEffect script = koin.GetComponent<KoinEffect>();
-        script.SetText("+" + Util.FormatKoinK(money));
+        script.SetText("+" + Util.FormatKoinK(money), true);
         script.anchoredPosition = new Vector2(0, -100);
         script.rectTransform.DOAnchorPosY(0, duration).OnComplete(() =>
         {

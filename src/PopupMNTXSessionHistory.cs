@@ -1,4 +1,4 @@
-using rallator.proto;
+using bem.proto;
 using System.Collections.Generic;
 using UIEngine.Extensions;
 using UIEngine.UIPool;

@@ -25,14 +25,14 @@ public class PopupMission : GameListener {
             int count = proto.lstIntValue.Count / elementCount;
             List<MissionData> lstData = new List<MissionData>();
             for (int i = 0; i < count; i++) {
-                MissionData data = new MissionData();
-                data.id = (int)proto.lstIntValue[i * elementCount];
-                data.money = proto.lstIntValue[i * elementCount + 1];
-                data.totalPoint = proto.lstIntValue[i * elementCount + 2];
-                data.currentPoint = proto.lstIntValue[i * elementCount + 3];
-                data.status = (int)proto.lstIntValue[i * elementCount + 4];
-                data.content = proto.lstStringValue[i];
-                lstData.Add(data);
+                MissionData mission = new MissionData();
+                mission.id = (int)proto.lstIntValue[i * elementCount];
+                mission.money = proto.lstIntValue[i * elementCount + 1];
+                mission.totalPoint = proto.lstIntValue[i * elementCount + 2];
+                mission.currentPoint = proto.lstIntValue[i * elementCount + 3];
+                mission.status = (int)proto.lstIntValue[i * elementCount + 4];
+                mission.content = proto.lstStringValue[i];
+                lstData.Add(mission);
             }
 
             m_Pool.SetAdapter(lstData);

@@ -1,4 +1,4 @@
-using rallator.proto;
+using bem.proto;
 using SimpleJSON;
 using System;
 using System.IO;

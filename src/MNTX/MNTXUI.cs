@@ -4,27 +4,6 @@ using UnityEngine.UI;
 using DG.Tweening;
 using Spine.Unity;
 
-namespace MNTX
-{
-    /// <summary>
-    /// MAX is the count of bet types, 10, and is not a real bet.
-    /// </summary>
-    public enum BetType
-    {
-        ODD = 0,
-        EVEN,
-        SMALL,
-        BIG,
-        DICE01,
-        DICE02,
-        DICE03,
-        DICE04,
-        DICE05,
-        DICE06,
-        MAX
-    }
-}
-
 public class MNTXBoxBet : MonoBehaviour
 {
     public long bet { get; set; }
