@@ -32,8 +32,7 @@ namespace UIEngine.Extensions
             {
                 if (child.gameObject.activeSelf)
                 {
-                    RectTransform rect = child as RectTransform;
-                    lstChildPosition.Add(rect != null ? new Vector2(-rect.anchoredPosition.x, -rect.anchoredPosition.y) : Vector2.zero);
+                    lstChildPosition.Add(Vector2.zero - ((RectTransform)child).anchoredPosition);
                 }
             }
         }
@@ -50,7 +49,7 @@ namespace UIEngine.Extensions
         public int ScrollToChild(int index)
         {
             m_Content.DOKill();
-            index = System.Math.Max(0, System.Math.Min(index, numChild - 1));
+            index = Mathf.Max(0, Mathf.Min(index, numChild - 1));
             if (numChild > 0)
             {
                 m_Content.anchoredPosition = lstChildPosition[index];
@@ -65,7 +64,7 @@ namespace UIEngine.Extensions
         public void ScrollToChildX(int index, float duration, ICallback.CallFunc complete)
         {
             m_Content.DOKill();
-            index = System.Math.Max(0, System.Math.Min(index, numChild - 1));
+            index = Mathf.Max(0, Mathf.Min(index, numChild - 1));
             float x = numChild > 0 ? lstChildPosition[index].x : 0;
             m_Content.DOAnchorPosX(x, duration).OnComplete(() =>
             {

@@ -13,14 +13,12 @@ namespace UIEngine.Extensions
         public static Vector2[] PixelAdjustPoint(this Vector3 worldPos, Vector2 anchorMin, Vector2 anchorMax, Canvas canvas)
         {
             RectTransform rect = canvas.GetComponent<RectTransform>();
-            Vector3 scale = rect.localScale;
             Vector2 local = new Vector2(
-                System.MathF.Round((worldPos.x - rect.position.x) / scale.x),
-                System.MathF.Round((worldPos.y - rect.position.y) / scale.y));
-            Vector2 anchor = new Vector2(
-                ((anchorMin.x + anchorMax.x) * 0.5f - 0.5f) * rect.rect.width,
-                ((anchorMin.y + anchorMax.y) * 0.5f - 0.5f) * rect.rect.height);
-            return new Vector2[] { new Vector2(local.x - anchor.x, local.y - anchor.y), local };
+                System.MathF.Round((worldPos.x - rect.position.x) / rect.localScale.x),
+                System.MathF.Round((worldPos.y - rect.position.y) / rect.localScale.y));
+            Vector2 anchor = (anchorMin + anchorMax) * 0.5f - new Vector2(0.5f, 0.5f);
+            anchor = new Vector2(anchor.x * rect.rect.width, anchor.y * rect.rect.height);
+            return new Vector2[] { local - anchor, local };
         }
         #endregion
     }
