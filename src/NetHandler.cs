@@ -392,8 +392,8 @@ public class NetHandler : MonoBehaviour {
 
             case -2:
                 {
-                    SetLoadingContent("reconnecting...");
                     ShowLoadingNow();
+                    SetLoadingContent("reconnecting...");
                     // Below 15 attempts, CheckReconnect retries within about a second. At exactly
                     // 15 the counter resets and the user chooses. Above 15 nothing is scheduled.
                     if (Game.main.session.countConnect < 15)
