@@ -34,7 +34,7 @@ using ProtoBuf;
 namespace GameServer
 {
 	/// <summary>One player's state.</summary>
-	public class Account
+	public partial class Account
 	{
 		public long id;
 		public string username = "";
@@ -72,7 +72,7 @@ namespace GameServer
 		internal void Close() => outbox.Writer.TryComplete();
 	}
 
-	public class Server
+	public partial class Server
 	{
 		public const long START_BALANCE = 1000000;
 		public const int HEAD_SIZE = 10;
@@ -90,7 +90,31 @@ namespace GameServer
 		public readonly string[] jackpotCodes = { "minipoker1", "minipoker2", "minipoker3", "minislot331", "minislot332", "minislot333" };
 		public readonly long[] jackpotMoney = { 500000, 5000000, 50000000, 200000, 2000000, 20000000 };
 		public int port { get; private set; }
+
+		/// <summary>The areas' requests by service id; each area's file of this class fills it in its Add* method.</summary>
+		readonly Dictionary<int, System.Action<Connection, byte[]>> handlers = new Dictionary<int, System.Action<Connection, byte[]>>();
+		/// <summary>Raised after a successful log-in, with the packet lock held.</summary>
+		event System.Action<Connection, Account> loggedIn;
+		/// <summary>Raised once Start has bound the port, for the areas' timers (see Every).</summary>
+		event System.Action started;
 		#endregion
+
+		public Server()
+		{
+			AddShop();
+			AddMail();
+			AddMiniPoker();
+			AddClub33();
+			AddDice();
+			AddSlots();
+		}
+
+		partial void AddShop();
+		partial void AddMail();
+		partial void AddMiniPoker();
+		partial void AddClub33();
+		partial void AddDice();
+		partial void AddSlots();
 
 		WebApplication app;
 		CancellationTokenSource stop;
@@ -116,6 +140,7 @@ namespace GameServer
 			Every(() => pingPeriod, () => PushAll(IService.PONG, new CommonVectorValue()));
 			Every(() => jackpotPeriod, PushJackpots);
 			Every(() => sliderPeriod, () => PushLoggedIn(IService.MSG_SLIDER, new CommonString { value = sliderText }));
+			started?.Invoke();
 			return this.port;
 		}
 
@@ -283,7 +308,7 @@ namespace GameServer
 		#endregion
 
 		#region Requests
-		/// <summary>One request; ids without a case get no answer.</summary>
+		/// <summary>One request; ids with neither a case nor a handler get no answer.</summary>
 		void Dispatch(Connection c, int id, byte[] body)
 		{
 			try
@@ -293,6 +318,10 @@ namespace GameServer
 					case IService.LOGIN: Login(c, Parse<CommonVectorValue>(body)); break;
 					case IService.PONG: c.lastPong = DateTime.UtcNow; break;
 					case IService.TOPUP_WITH_CARD: TopupWithCard(c, Parse<CommonVectorValue>(body)); break;
+					default:
+						if (handlers.TryGetValue(id, out var handle))
+							handle(c, body);
+						break;
 				}
 			}
 			catch (Exception)
@@ -344,6 +373,7 @@ namespace GameServer
 			c.Send(IService.UPDATE_NOTIFY, new CommonVectorValue { lstIntValue = { user.unread } });
 			if (!string.IsNullOrEmpty(motd))
 				c.Send(IService.MSG_POPUP, new CommonString { value = motd });
+			loggedIn?.Invoke(c, user);
 		}
 
 		/// <summary>Undoes Util.EncryptNew: Base64, then each byte XORed with MD5(seed)[i % 16].</summary>
