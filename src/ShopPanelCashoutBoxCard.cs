@@ -67,7 +67,7 @@ public class ShopPanelCashoutBoxCard : ShopPanelBox
             m_PoolRate.ClearAdapter();
         }
 
-        m_SelectCardValue.value = 0;
+        m_SelectCardValue.onValueChanged.Invoke(0);
     }
 
     protected override void DoReset()

@@ -4,11 +4,11 @@
 // What the client is sent unasked, and where it comes from:
 //   64000  toast              wrong password, bad requests
 //   63995  slider notice      timer (sliderPeriod), to logged-in connections
-//   63994  popup notice       Push only; after a successful log-in when motd is set
-//   3021/3024 cash-out reply  later rounds
+//   63994  popup notice       Push; after a successful log-in when motd is set; after a transfer
+//   3021/3024 cash-out reply  CASHOUT_CARD / CASHOUT_ITEM (Shop.cs)
 //   23     unread count       after log-in
-//   25     balance            Push; later rounds send it after transfers
-//   38     top-up reply       TOPUP_WITH_CARD
+//   25     balance            Push; after cash-outs, their cancel and transfers (Shop.cs)
+//   38     top-up reply       TOPUP_WITH_CARD, GET_GIFTCODE
 //   3561   jackpot amounts    timer (jackpotPeriod)
 //   3560   jackpot win        Push; later rounds on a jackpot win
 //   8      duplicate log-in   to the old connection when the same user logs in again
@@ -369,7 +369,7 @@ namespace GameServer
 			}
 			c.username = username;
 			user.session = Guid.NewGuid().ToString("N");
-			c.Send(IService.LOGIN, new LoginResponse { user = ToProto(user), unreadMsg = user.unread });
+			c.Send(IService.LOGIN, new LoginResponse { user = ToProto(user), unreadMsg = user.unread, payment = payment });
 			c.Send(IService.UPDATE_NOTIFY, new CommonVectorValue { lstIntValue = { user.unread } });
 			if (!string.IsNullOrEmpty(motd))
 				c.Send(IService.MSG_POPUP, new CommonString { value = motd });
