@@ -73,7 +73,7 @@ public class Commands
 						string[] args = Args(words, 2);
 						MethodInfo method = type.GetMethods(BindingFlags.Public | BindingFlags.Static)
 							.First(m => m.Name == name && m.GetParameters().Length >= args.Length
-								&& m.GetParameters().Skip(args.Length).All(p => p.HasDefaultValue));
+								&& m.GetParameters().Skip(args.Length).All(p => p.HasDefaultValue || typeof(Delegate).IsAssignableFrom(p.ParameterType)));
 						method.Invoke(null, Convert(method, args));
 						return true;
 					}
@@ -128,7 +128,7 @@ public class Commands
 		for (int i = 0; i < ps.Length; i++)
 			values[i] = i < args.Length
 				? System.Convert.ChangeType(args[i], ps[i].ParameterType, CultureInfo.InvariantCulture)
-				: ps[i].DefaultValue;
+				: ps[i].HasDefaultValue ? ps[i].DefaultValue : null;
 		return values;
 	}
 

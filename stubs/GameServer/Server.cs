@@ -132,6 +132,7 @@ namespace GameServer
 				"{\"facebook\":\"\",\"server\":[{\"id\":1,\"domain\":\"ws://" + ctx.Request.Host.Host + "@" + ctx.Connection.LocalPort +
 				"\",\"resource\":\"http://" + ctx.Request.Host.Host + ":" + ctx.Connection.LocalPort + "/\"}]}", "application/json"));
 			app.MapPost("/API/uploadAvatar.php", UploadAvatar);
+			app.MapGet("/avatar/{username}", (string username) => { lock (gate) return users.TryGetValue(username, out var u) && u.avatar != null ? Results.Bytes(u.avatar, "image/png") : Results.NotFound(); });
 			app.Map("/websocket", Serve);
 			app.StartAsync().GetAwaiter().GetResult();
 			this.port = new Uri(app.Urls.First()).Port;
@@ -210,6 +211,7 @@ namespace GameServer
 		#region HTTP
 		async Task<IResult> UploadAvatar(HttpRequest request)
 		{
+			string link = null;
 			if (request.HasFormContentType)
 			{
 				var form = await request.ReadFormAsync();
@@ -220,10 +222,15 @@ namespace GameServer
 					await form.Files[0].CopyToAsync(data);
 					lock (gate)
 						if (users.TryGetValue(username, out var user))
+						{
 							user.avatar = data.ToArray();
+							user.imgAvatar = link = "http://" + request.Host + "/avatar/" + Uri.EscapeDataString(username);
+						}
 				}
 			}
-			return Results.Text("{\"status\":1,\"message\":\"Avatar updated\"}", "application/json");
+			if (link == null)
+				return Results.Text("{\"status\":0,\"message\":\"No picture or no such user\"}", "application/json");
+			return Results.Text("{\"status\":1,\"message\":\"Avatar updated\",\"link\":\"" + link + "\"}", "application/json");
 		}
 		#endregion
 
@@ -385,8 +392,6 @@ namespace GameServer
 				data[i] ^= key[i % 16];
 			return Encoding.UTF8.GetString(data);
 		}
-
-		static User ToProto(Account a) => new User { id = a.id, username = a.username, screenName = a.username, balance = a.balance, session = a.session };
 
 		/// <summary>[issuer, code, serial, value]: the value is added to the balance.</summary>
 		void TopupWithCard(Connection c, CommonVectorValue m)

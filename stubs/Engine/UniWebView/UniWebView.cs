@@ -18,4 +18,7 @@ public class UniWebView : MonoBehaviour
     }
 
     public bool Show(bool fade = false, UniWebViewTransitionEdge edge = UniWebViewTransitionEdge.None, float duration = 0.4f) => true;
+
+    /// <summary>The player's close (the back button or the toolbar's Done): asks OnShouldClose.</summary>
+    public void Close() => OnShouldClose?.Invoke(this);
 }

@@ -11,16 +11,16 @@ namespace UnityEngine.Events
     [Serializable]
     public abstract class UnityEventBase
     {
-        readonly List<(Object target, MethodInfo method)> persistent = new List<(Object, MethodInfo)>();
+        readonly List<(Object target, MethodInfo method, object[] args)> persistent = new List<(Object, MethodInfo, object[])>();
 
-        internal void AddPersistent(Object target, MethodInfo method) { persistent.Add((target, method)); }
+        internal void AddPersistent(Object target, MethodInfo method, params object[] args) { persistent.Add((target, method, args.Length > 0 ? args : null)); }
 
         /// <summary>The listeners a view gave, then the ones added by code, as in Unity.</summary>
         protected void InvokePersistent()
         {
-            foreach ((Object target, MethodInfo method) in persistent.ToArray())
+            foreach ((Object target, MethodInfo method, object[] args) in persistent.ToArray())
                 if (target)
-                    method.Invoke(target, BindingFlags.DoNotWrapExceptions, null, null, null);
+                    method.Invoke(target, BindingFlags.DoNotWrapExceptions, null, args, null);
         }
     }
 

@@ -86,6 +86,12 @@ namespace UnityEngine
             GameObject root = Object(spec, name, null, 0);
             foreach ((UnityEventBase e, string target) in events)
             {
+                // "GameObject.SetActive(false)": Unity's call with a bool on a GameObject, here the view's root.
+                if (target.StartsWith("GameObject.SetActive("))
+                {
+                    e.AddPersistent(root, typeof(GameObject).GetMethod("SetActive"), bool.Parse(target.Substring(21).TrimEnd(')')));
+                    continue;
+                }
                 int dot = target.LastIndexOf('.');
                 Type t = FindType(target.Substring(0, dot), typeof(Component)) ?? throw new Exception("View " + name + ": no component type in " + target);
                 Component c = root.GetComponentInChildren(t, true) ?? throw new Exception("View " + name + ": no " + t.Name + " for " + target);
