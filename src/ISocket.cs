@@ -229,6 +229,7 @@ public class ISocket
 
     public void GetGameGuide(string gamecode)
     {
+        GameData.main.lastHelp = gamecode;
         Request(IService.GAME_GUIDE, gamecode);
     }
     #endregion

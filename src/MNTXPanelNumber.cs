@@ -140,7 +140,7 @@ public class MNTXPanelNumber : MonoBehaviour
 				tra.gameObject.SetActive(true);
 				
 				UnityEngine.UI.Button btn = tra.GetComponent<UnityEngine.UI.Button>();
-				tra.GetComponentInChildren<UnityEngine.UI.Text>().text = Util.FormatKoinAndRoundUp(bet, blindMin);
+				tra.GetComponentInChildren<UnityEngine.UI.Text>(true).text = Util.FormatKoinAndRoundUp(bet, blindMin);
 				// bet is declared inside the loop, so each button captures its own value.
 				btn.onClick.AddListener(delegate() {
 					if(onQuickClickCB != null) {

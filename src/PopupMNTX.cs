@@ -174,11 +174,11 @@ public class PopupMNTX : GameListener
     }
 
     /// <summary>
-    /// Opens the number pad only while mState is PreBet. Clicks in any other state are ignored.
+    /// Opens the number pad only while mState is Bet. Clicks in any other state are ignored.
     /// </summary>
     void DoClickBet(MNTX.BetType type)
     {
-        if (mState == MNTX.State.PreBet)
+        if (mState == MNTX.State.Bet)
         {
             mType = type;
             if (!m_PanelNumber.activeSelf)
@@ -622,8 +622,8 @@ public class PopupMNTX : GameListener
                 }
 
                 // The stored balance is pushed only after a confirmed bet (246) and once the round
-                // is back in PreBet.
-                if (mState == MNTX.State.PreBet && betSuccess)
+                // is in Bet.
+                if (mState == MNTX.State.Bet && betSuccess)
                 {
                     betSuccess = false;
                     GameData.main.SetBalance(balance);

@@ -70,6 +70,12 @@ namespace UnityEngine.UI
 
         [SerializeField] ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
         public ButtonClickedEvent onClick { get { return m_OnClick; } }
+        /// <summary>The input's click (the host's "click ... OnPointerClick"): onClick, while interactable.</summary>
+        public void OnPointerClick()
+        {
+            if (interactable)
+                m_OnClick.Invoke();
+        }
     }
 
     public class InputField : Selectable

@@ -141,6 +141,7 @@ namespace UnityEngine
         public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
         public T[] GetComponents<T>() { return m_GameObject.GetComponents<T>(); }
         public T GetComponentInChildren<T>() { return m_GameObject.GetComponentInChildren<T>(); }
+        public T GetComponentInChildren<T>(bool includeInactive) { return (T)(object)m_GameObject.GetComponentInChildren(typeof(T), includeInactive); }
         internal virtual void Attached() { }
     }
 
