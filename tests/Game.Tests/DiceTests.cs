@@ -58,8 +58,6 @@ public class DiceTests : IDisposable
 	{
 		World.Login(username, "secret1");
 		World.Until(() => GamePrefs.isLoggedIn);
-		// World.Guest hides every child of the popup canvas, the mini games' holder too.
-		Game.main.canvasManager.GetTransformMinigame().gameObject.SetActive(true);
 		World.Run("click MinigamePort DoCLickMNTX");
 		World.Until(() => World.Text("PopupMNTX/m_TxtSession") != null && World.Text("PopupMNTX/m_TxtSession") != "");
 	}
