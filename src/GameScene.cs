@@ -8,16 +8,11 @@ public class GameScene : MonoBehaviour
 {
     #region Methods
     /// <summary>
-    /// A guest is sent to log in first, and a disabled game only gets a toast. Otherwise the server
-    /// is asked for the game's status and its reply opens the game; for the dice game the flag lets
-    /// that reply open the popup.
+    /// A disabled game only gets a toast. Otherwise the server is asked for the game's status and
+    /// its reply opens the game; for the dice game the flag lets that reply open the popup.
     /// </summary>
     public static void DoJoinGame(string gamecode)
     {
-        if (PopupLogin.NeedLoginFirst())
-        {
-            return;
-        }
         if (GameData.main.CheckGameDisable(gamecode))
         {
             Toast.Show(Util.GetNameFromCode(gamecode, false) + " is under maintenance.");

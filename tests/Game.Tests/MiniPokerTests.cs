@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using GameServer;
 using UnityEngine;
 using UnityEngine.UI;
@@ -58,16 +59,14 @@ public class MiniPokerTests
 	[Fact]
 	public void PortOpensPokerForLoggedInPlayerWithShuffledReelsAndFirstPot()
 	{
-		World.Guest();
-		World.Run("call MinigamePort.Show");
-		World.Run("click MinigamePort DoClickMNPK");
-		Assert.True(World.Active("PopupLogin"));
-
+		// A guest gets PopupLogin from the port instead of its game buttons (LoginTests).
 		World.Login("pkopen", "secret1");
 		World.Until(() => GamePrefs.isLoggedIn);
 		GameData.main.lstGameDisable.Add("minipoker");
 		World.Run("click MinigamePort DoClickMNPK");
 		Assert.Equal("Mini Poker is under maintenance.", World.Text("Toast/m_TxtContent"));
+		World.Wait(1);
+		Assert.False(World.Active("PopupMNPoker"));
 		GameData.main.lstGameDisable.Remove("minipoker");
 
 		Open("pkopen");
@@ -79,11 +78,10 @@ public class MiniPokerTests
 			List<int> strip = new List<int>(config.GetMatrixFromColId(col));
 			Assert.NotEqual(strip[0], col > 0 ? config.GetMatrixFromColId(col - 1)[0] : -1);
 			strip.Sort();
-			Assert.Equal(52, strip.Count);
-			Assert.Equal(51, strip[51]);
-			Assert.Equal(0, strip[0]);
+			Assert.Equal(Enumerable.Range(0, 52), strip);
 		}
 
+		World.Until(() => World.Text("PopupMNPoker/m_Jackpot/m_TxtMoney") != "", 60);
 		string before = World.Text("PopupMNPoker/m_Jackpot/m_TxtMoney");
 		World.Wait(1);
 		long counted = long.Parse(World.Text("PopupMNPoker/m_Jackpot/m_TxtMoney").Replace(",", ""));
@@ -108,7 +106,7 @@ public class MiniPokerTests
 		World.Until(() => Shown(0) == "card_j_s");
 		Assert.Null(Shown(4));
 		World.Run("click minipoker2 DoClick");
-		Assert.True(On("minipoker1"));
+		Assert.True(On("minipoker1") && !On("minipoker2"));
 
 		World.Until(() => World.Text("LabelEffect(Clone)/m_TxtLight") == "Two Pair");
 		World.Until(() => World.Text("KoinEffect(Clone)/m_TxtLight") == "+500");
@@ -176,12 +174,15 @@ public class MiniPokerTests
 	{
 		Open("pkjackpot");
 		PopupMNPoker.JACKPOT_PROTO = null;
-		long jackpot;
+		long before, jackpot;
 		lock (World.server.gate)
-			jackpot = World.server.jackpotMoney[0] + 1;
+			before = World.server.jackpotMoney[0];
 		Stack(RoyalFlush);
 		World.Run("click PopupMNPoker DoClickAutoSpin");
 		World.Until(() => PopupMNPoker.JACKPOT_PROTO != null);
+		lock (World.server.gate)
+			jackpot = User("pkjackpot").mnpkHistory[0][3];
+		Assert.True(jackpot > before);
 		JackpotHandler display = World.host.Find("PopupMNPoker/m_Jackpot").GetComponent<JackpotHandler>();
 		World.Until(() => display.preventUpdate);
 
