@@ -43,6 +43,8 @@ public class DiceTests : IDisposable
 			server.diceBetPeriod = state == 320 ? hold : TimeSpan.Zero;
 			server.diceShakePeriod = state == 249 ? hold : TimeSpan.Zero;
 			server.diceResultPeriod = state == 247 ? hold : TimeSpan.Zero;
+			if (server.diceState == state)
+				server.diceSince = DateTime.UtcNow;
 		}
 		World.Until(() => { lock (server.gate) return server.diceState == state; }, 60f);
 	}

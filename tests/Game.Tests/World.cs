@@ -80,11 +80,11 @@ public static class World
 			server.Push(GameData.main.iModel.username, IService.DUPLICATE_LOGIN, new bem.proto.CommonVectorValue());
 			Until(() => !GamePrefs.isLoggedIn && Scene == "HomeScene");
 		}
-		// The mini games' holder stays; the mini games in it close.
+		// The mini games' holder stays; the mini games in it are closed for good.
 		foreach (Transform popup in Game.main.canvasManager.transformPopup)
 			popup.gameObject.SetActive(popup == Game.main.canvasManager.GetTransformMinigame());
 		foreach (Transform popup in Game.main.canvasManager.GetTransformMinigame())
-			popup.gameObject.SetActive(false);
+			UnityEngine.Object.Destroy(popup.gameObject);
 		host.Frame();
 	}
 
