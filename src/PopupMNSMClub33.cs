@@ -386,7 +386,7 @@ public class PopupMNSMClub33 : GameListener
                     var lineMoney = serverResponse.lstIntValue[5 + i * size + 1];
                     var numSymbol = (int) serverResponse.lstIntValue[5 + i * size + 2];
                     var symbolIndex = (int) serverResponse.lstIntValue[5 + i * size + 3];
-                    lstSMPayWinData.Add(new SMPayWinData(lineIndex, lineMoney, numSymbol, symbolIndex));
+                    lstSMPayWinData.Add(new SMPayWinData(lineIndex, lineMoney, symbolIndex, numSymbol));
                 }
 
                 CheckResultThenSpin();
