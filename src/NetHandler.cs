@@ -540,6 +540,9 @@ public class NetHandler : MonoBehaviour {
                             }
                         }
                     }
+                    // The machine's room opens on its config.
+                    GameData.main.gamecodeParent = gamecode;
+                    LoadScene("SlotMachineRoom");
                     SendSocketDataToScene(serviceId, data);
                     break;
                 }

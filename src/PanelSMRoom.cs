@@ -60,6 +60,8 @@ public class PanelSMRoom : MonoBehaviour
 	private void Start()
 	{
 		this.m_BoxMoney.SetMoney(GameData.main.GetBalance());
+		SetBet();
+		SetJackpot();
 	}
 
 	private void Update()

@@ -376,7 +376,7 @@ namespace GameServer
 			}
 			c.username = username;
 			user.session = Guid.NewGuid().ToString("N");
-			c.Send(IService.LOGIN, new LoginResponse { user = ToProto(user), unreadMsg = user.unread, payment = payment });
+			c.Send(IService.LOGIN, new LoginResponse { user = ToProto(user), unreadMsg = user.unread, payment = payment, lstDisableGame = new List<string>(disabledGames) });
 			c.Send(IService.UPDATE_NOTIFY, new CommonVectorValue { lstIntValue = { user.unread } });
 			if (!string.IsNullOrEmpty(motd))
 				c.Send(IService.MSG_POPUP, new CommonString { value = motd });

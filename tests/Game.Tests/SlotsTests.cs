@@ -1,0 +1,97 @@
+using System;
+using System.IO;
+using bem.proto;
+using GameServer;
+using UnityEngine;
+using Xunit;
+using Object = UnityEngine.Object;
+
+public class SlotsTests
+{
+	static Account User(string username)
+	{
+		lock (World.server.gate)
+			return World.server.users[username];
+	}
+
+	/// <summary>Puts a scene-held object in the scene, built from the view given here (scenes are not written).</summary>
+	static GameObject Place(string name, string view)
+	{
+		string dir = Path.Combine(AppContext.BaseDirectory, "Resources", "Scenes");
+		Directory.CreateDirectory(dir);
+		File.WriteAllText(Path.Combine(dir, name + ".json"), view);
+		GameObject go = (GameObject)Object.Instantiate(Resources.Load("Scenes/" + name));
+		go.name = name;
+		World.host.Frame();
+		return go;
+	}
+
+	/// <summary>Logged in, in the room of the machine, its config stored.</summary>
+	static void EnterRoom(string username, string machine)
+	{
+		if (!GamePrefs.isLoggedIn || GameData.main.iModel.username != username)
+		{
+			World.Login(username, "secret1");
+			World.Until(() => GamePrefs.isLoggedIn);
+		}
+		World.Run("call GameScene.DoJoinGame " + machine);
+		World.Until(() => World.Scene == "SlotMachineRoom");
+	}
+
+	static void Home()
+	{
+		Game.main.LoadScene("HomeScene");
+		World.Until(() => World.Scene == "HomeScene");
+	}
+
+	const string Room = @"{ ""components"": { ""PanelSMRoom"": { ""m_GroupGate"": { ""children"": [
+		{ ""name"": ""Gate1"", ""components"": { ""SMGate"": { ""m_GameCode"": ""slotmachine11"" } } },
+		{ ""name"": ""Gate2"", ""components"": { ""SMGate"": { ""m_GameCode"": ""slotmachine12"" } } },
+		{ ""name"": ""Gate3"", ""components"": { ""SMGate"": { ""m_GameCode"": ""slotmachine13"" } } },
+		{ ""name"": ""Trial"", ""components"": { ""SMGate"": { ""m_GameCode"": ""slotmachine11"", ""m_Trial"": true } } } ] } } } }";
+
+	[Fact]
+	public void JoiningAMachineStoresItsConfigOpensTheRoomWhoseGatesShowBetsAndJackpotsAndJoinATable()
+	{
+		try
+		{
+			EnterRoom("slotroom", "slotmachine1");
+			SMConfigData config = GameData.main.GetSMConfigDataFromCode("slotmachine1");
+			Assert.Equal("slotmachine1", GameData.main.gamecodeParent);
+			Assert.Equal(8, config.lstSMRulerData.Count);
+			Assert.Equal(2, config.lstSpecialSMRulerData.Count);
+			Assert.Equal(24, config.GetMatrixFromColId(4).Count);
+			Assert.Equal(1000, config.GetBet("slotmachine12").money);
+			World.server.Push("slotroom", IService.GET_BOOM_EVENT, new CommonVectorValue
+			{
+				lstStringValue = { "slotmachine11", "slotmachine12", "slotmachine13" },
+				lstIntValue = { 5000000, 1, 50000000, 1, 500000000, 2 }
+			});
+			World.Until(() => GameData.main.GetJackpotFromCode("slotmachine13") != null);
+
+			Place("PanelSMRoom", Room);
+			Assert.Equal(new[] { "BET: 100", "BET: 1,000", "BET: 10,000", "" },
+				new[] { World.Text("Gate1/m_TxtBet"), World.Text("Gate2/m_TxtBet"), World.Text("Gate3/m_TxtBet"), World.Text("Trial/m_TxtBet") });
+			Assert.InRange(long.Parse(World.Text("Gate3/m_Jackpot/m_TxtMoney").Replace(",", "")), 480000000, 500000000);
+			Assert.Equal("2", World.Text("Gate3/m_Jackpot/m_TxtX"));
+			Assert.False(World.Active("Gate2/m_Jackpot/m_GoX"));
+			Assert.Equal("", World.Text("Trial/m_Jackpot/m_TxtMoney"));
+
+			World.Run("click PanelSMRoom DoClickBack");
+			World.Until(() => World.Scene == "HomeScene");
+			World.Until(() => User("slotroom").slotMachine == "");
+
+			EnterRoom("slotroom", "slotmachine1");
+			Place("PanelSMRoom", Room);
+			World.Run("click Gate2 DoClick");
+			World.Until(() => World.Scene == "GameSlotScene");
+			Assert.Equal("slotmachine12", GameData.main.gamecodeChild);
+			Assert.False(GameData.main.playDemo);
+			Assert.Equal("slotmachine1", User("slotroom").slotMachine);
+		}
+		finally
+		{
+			Home();
+		}
+	}
+}
