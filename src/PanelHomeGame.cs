@@ -119,6 +119,11 @@ public class PanelHomeGame : GameListener {
         }
         switch (serviceId)
         {
+            // A log-in brings the list of disabled games.
+            case 1:
+                InitData();
+                break;
+
             // Jackpot update, where only enabled games take their amounts from GameData.
             case 3561:
                 {
@@ -205,7 +210,7 @@ public class PanelHomeGame : GameListener {
                 }
                 break;
         }
-        // These three services are handled here but still report false.
+        // These services are handled here but still report false.
         return false;
     }
 }

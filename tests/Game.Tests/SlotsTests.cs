@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using bem.proto;
 using GameServer;
 using UnityEngine;
@@ -38,7 +39,7 @@ public class SlotsTests
 		World.Until(() => World.Scene == "SlotMachineRoom");
 	}
 
-	static void Home()
+	static void GoHome()
 	{
 		Game.main.LoadScene("HomeScene");
 		World.Until(() => World.Scene == "HomeScene");
@@ -67,7 +68,7 @@ public class SlotsTests
 				lstStringValue = { "slotmachine11", "slotmachine12", "slotmachine13" },
 				lstIntValue = { 5000000, 1, 50000000, 1, 500000000, 2 }
 			});
-			World.Until(() => GameData.main.GetJackpotFromCode("slotmachine13") != null);
+			World.Until(() => GameData.main.GetJackpotFromCode("slotmachine13")?.xRate == 2);
 
 			Place("PanelSMRoom", Room);
 			Assert.Equal(new[] { "BET: 100", "BET: 1,000", "BET: 10,000", "" },
@@ -91,7 +92,75 @@ public class SlotsTests
 		}
 		finally
 		{
-			Home();
+			GoHome();
+		}
+	}
+
+	const string Home = @"{ ""components"": { ""PanelHomeGame"": {
+		""m_ScrollGame"": { ""components"": { ""ScrollRect"": { ""m_Content"": { ""children"": [
+			{ ""name"": ""TileSlot1"", ""components"": { ""SMLobby"": { ""m_GameCode"": ""slotmachine1"", ""m_ArrayJackpot"": [
+				{ ""components"": { ""JackpotHandler"": { ""m_GameCode"": ""slotmachine11"" } } },
+				{ ""components"": { ""JackpotHandler"": { ""m_GameCode"": ""slotmachine13"" } } } ] } } },
+			{ ""name"": ""TileSlot2"", ""components"": { ""SMLobby"": { ""m_GameCode"": ""slotmachine2"" } } },
+			{ ""name"": ""TilePoker"", ""components"": { ""GameLobby"": { ""m_GameCode"": ""minipoker"" } } } ] } } } },
+		""m_PanelHomeEvent"": { ""components"": { ""PanelHomeEvent"": {
+			""m_TabTop"": { ""components"": { ""ButtonOnOff"": { ""m_Id"": ""top"" } } },
+			""m_TabEvent"": { ""components"": { ""ButtonOnOff"": { ""m_Id"": ""event"" } } },
+			""m_Pool"": { ""components"": { ""VerticalPoolGroup"": { ""m_CellPrefab"": { ""name"": ""CellHomeTopJackpot"", ""active"": false, ""components"": { ""CellHomeTopJackpot"": {} } } } } } } } } } } }";
+
+	static bool Focused(int dot)
+	{
+		return World.host.Find("m_IndicatorParent").transform.GetChild(dot).Find("m_GoOn").gameObject.activeSelf;
+	}
+
+	[Fact]
+	public void HomePanelHidesDisabledGamesShowsJackpotsBannersThatSlideAndJoinAndTopJackpots()
+	{
+		World.Guest();
+		World.server.disabledGames.Add("minipoker");
+		World.server.AddJackpotWin("slothome", "slotmachine12", 1000, 9000000);
+		try
+		{
+			Place("PanelHomeGame", Home);
+			// The scene's banner strip pages the banners' group.
+			typeof(UIEngine.Extensions.ScrollHelper).GetField("m_Content", BindingFlags.NonPublic | BindingFlags.Instance)
+				.SetValue(World.host.Find("m_ScrollHelper").GetComponent<UIEngine.Extensions.ScrollHelper>(), World.host.Find("m_GroupEvent").transform);
+			World.Login("slothome", "secret1");
+			World.Until(() => GamePrefs.isLoggedIn && World.Active("CellHomeTopJackpot(Clone)"));
+			Assert.False(World.Active("TilePoker"));
+			Assert.True(World.Active("TileSlot2"));
+			World.server.Push("slothome", IService.GET_BOOM_EVENT, new CommonVectorValue
+			{
+				lstStringValue = { "slotmachine11", "slotmachine13", "minipoker1" },
+				lstIntValue = { 5000000, 1, 500000000, 3, 100, 1 }
+			});
+			World.Until(() => World.Text("m_ArrayJackpot1/m_TxtMoney") != "");
+			Assert.InRange(long.Parse(World.Text("m_ArrayJackpot1/m_TxtMoney").Replace(",", "")), 480000000, 500000000);
+			Assert.Equal("3", World.Text("m_ArrayJackpot1/m_TxtX"));
+
+			Assert.Equal(new[] { "slothome", "SLOT 1", "9,000,000" }, new[] { World.Text("CellHomeTopJackpot(Clone)/m_TxtName"),
+				World.Text("CellHomeTopJackpot(Clone)/m_TxtGame"), World.Text("CellHomeTopJackpot(Clone)/m_TxtMoney") });
+			Assert.Equal(2, World.host.Find("m_GroupEvent").transform.childCount);
+			Assert.True(World.Active("m_GoTabs") && World.Active("m_GoEvent") && !World.Active("m_GoTop"));
+			Assert.Equal(new Vector2(-20, -25), World.host.Find("PanelHomeGame/m_Rect").GetComponent<RectTransform>().anchoredPosition);
+			Assert.True(Focused(0) && !Focused(1));
+			World.Wait(10.5f);
+			Assert.True(Focused(1) && !Focused(0));
+			World.Wait(10.5f);
+			Assert.True(Focused(0));
+
+			World.host.Find("m_GroupEvent").transform.GetChild(1).GetComponent<CellHomeEvent>().DoClick();
+			World.Until(() => World.Active("PopupWebviewHomeEvent"));
+			Assert.Equal("https://game-server.example/events/2", World.host.Find("PopupWebviewHomeEvent/m_Webview").GetComponent<UniWebView>().url);
+			World.Run("click PopupWebviewHomeEvent/m_Webview Close");
+			World.Run("click CellHomeEvent(Clone) DoClick");
+			World.Until(() => World.Scene == "SlotMachineRoom");
+			Assert.Equal("slotmachine2", GameData.main.gamecodeParent);
+		}
+		finally
+		{
+			World.server.disabledGames.Clear();
+			GoHome();
 		}
 	}
 }
