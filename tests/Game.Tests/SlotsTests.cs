@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using bem.proto;
 using GameServer;
@@ -15,12 +16,12 @@ public class SlotsTests
 			return World.server.users[username];
 	}
 
-	/// <summary>Puts a scene-held object in the scene, built from the view given here (scenes are not written).</summary>
+	/// <summary>Puts a scene-held object in the scene, built from the view given here with ' for " (scenes are not written).</summary>
 	static GameObject Place(string name, string view)
 	{
 		string dir = Path.Combine(AppContext.BaseDirectory, "Resources", "Scenes");
 		Directory.CreateDirectory(dir);
-		File.WriteAllText(Path.Combine(dir, name + ".json"), view);
+		File.WriteAllText(Path.Combine(dir, name + ".json"), view.Replace('\'', '"'));
 		GameObject go = (GameObject)Object.Instantiate(Resources.Load("Scenes/" + name));
 		go.name = name;
 		World.host.Frame();
@@ -39,17 +40,38 @@ public class SlotsTests
 		World.Until(() => World.Scene == "SlotMachineRoom");
 	}
 
+	/// <summary>At a table of the machine, in its game scene; the next deals of its mini game queued.</summary>
+	static void EnterMachine(string username, string machine, params long[][] deals)
+	{
+		EnterRoom(username, machine);
+		Game.main.session.RequestTablePartByPart(machine, null);
+		World.Until(() => World.Scene == "GameSlotScene");
+		lock (World.server.gate)
+			foreach (long[] deal in deals)
+				World.server.slotDeals.Enqueue(deal);
+	}
+
+	static string Children(string prefix, int count, string component, string fields = "")
+	{
+		return string.Join(",", Enumerable.Range(0, count).Select(i => "{ 'name': '" + prefix + i + "', 'components': { '" + component + "': { " + string.Format(fields, i, i + 1) + " } } }"));
+	}
+
+	static string Animation(string bottle)
+	{
+		return World.host.Find(bottle + "/m_SpineBottle").GetComponent<SpineHandler>().state.GetCurrent(0).Animation.Name;
+	}
+
 	static void GoHome()
 	{
 		Game.main.LoadScene("HomeScene");
 		World.Until(() => World.Scene == "HomeScene");
 	}
 
-	const string Room = @"{ ""components"": { ""PanelSMRoom"": { ""m_GroupGate"": { ""children"": [
-		{ ""name"": ""Gate1"", ""components"": { ""SMGate"": { ""m_GameCode"": ""slotmachine11"" } } },
-		{ ""name"": ""Gate2"", ""components"": { ""SMGate"": { ""m_GameCode"": ""slotmachine12"" } } },
-		{ ""name"": ""Gate3"", ""components"": { ""SMGate"": { ""m_GameCode"": ""slotmachine13"" } } },
-		{ ""name"": ""Trial"", ""components"": { ""SMGate"": { ""m_GameCode"": ""slotmachine11"", ""m_Trial"": true } } } ] } } } }";
+	const string Room = @"{ 'components': { 'PanelSMRoom': { 'm_GroupGate': { 'children': [
+		{ 'name': 'Gate1', 'components': { 'SMGate': { 'm_GameCode': 'slotmachine11' } } },
+		{ 'name': 'Gate2', 'components': { 'SMGate': { 'm_GameCode': 'slotmachine12' } } },
+		{ 'name': 'Gate3', 'components': { 'SMGate': { 'm_GameCode': 'slotmachine13' } } },
+		{ 'name': 'Trial', 'components': { 'SMGate': { 'm_GameCode': 'slotmachine11', 'm_Trial': true } } } ] } } } }";
 
 	[Fact]
 	public void JoiningAMachineStoresItsConfigOpensTheRoomWhoseGatesShowBetsAndJackpotsAndJoinATable()
@@ -96,17 +118,17 @@ public class SlotsTests
 		}
 	}
 
-	const string Home = @"{ ""components"": { ""PanelHomeGame"": {
-		""m_ScrollGame"": { ""components"": { ""ScrollRect"": { ""m_Content"": { ""children"": [
-			{ ""name"": ""TileSlot1"", ""components"": { ""SMLobby"": { ""m_GameCode"": ""slotmachine1"", ""m_ArrayJackpot"": [
-				{ ""components"": { ""JackpotHandler"": { ""m_GameCode"": ""slotmachine11"" } } },
-				{ ""components"": { ""JackpotHandler"": { ""m_GameCode"": ""slotmachine13"" } } } ] } } },
-			{ ""name"": ""TileSlot2"", ""components"": { ""SMLobby"": { ""m_GameCode"": ""slotmachine2"" } } },
-			{ ""name"": ""TilePoker"", ""components"": { ""GameLobby"": { ""m_GameCode"": ""minipoker"" } } } ] } } } },
-		""m_PanelHomeEvent"": { ""components"": { ""PanelHomeEvent"": {
-			""m_TabTop"": { ""components"": { ""ButtonOnOff"": { ""m_Id"": ""top"" } } },
-			""m_TabEvent"": { ""components"": { ""ButtonOnOff"": { ""m_Id"": ""event"" } } },
-			""m_Pool"": { ""components"": { ""VerticalPoolGroup"": { ""m_CellPrefab"": { ""name"": ""CellHomeTopJackpot"", ""active"": false, ""components"": { ""CellHomeTopJackpot"": {} } } } } } } } } } } }";
+	const string Home = @"{ 'components': { 'PanelHomeGame': {
+		'm_ScrollGame': { 'components': { 'ScrollRect': { 'm_Content': { 'children': [
+			{ 'name': 'TileSlot1', 'components': { 'SMLobby': { 'm_GameCode': 'slotmachine1', 'm_ArrayJackpot': [
+				{ 'components': { 'JackpotHandler': { 'm_GameCode': 'slotmachine11' } } },
+				{ 'components': { 'JackpotHandler': { 'm_GameCode': 'slotmachine13' } } } ] } } },
+			{ 'name': 'TileSlot2', 'components': { 'SMLobby': { 'm_GameCode': 'slotmachine2' } } },
+			{ 'name': 'TilePoker', 'components': { 'GameLobby': { 'm_GameCode': 'minipoker' } } } ] } } } },
+		'm_PanelHomeEvent': { 'components': { 'PanelHomeEvent': {
+			'm_TabTop': { 'components': { 'ButtonOnOff': { 'm_Id': 'top' } } },
+			'm_TabEvent': { 'components': { 'ButtonOnOff': { 'm_Id': 'event' } } },
+			'm_Pool': { 'components': { 'VerticalPoolGroup': { 'm_CellPrefab': { 'name': 'CellHomeTopJackpot', 'active': false, 'components': { 'CellHomeTopJackpot': {} } } } } } } } } } } }";
 
 	static bool Focused(int dot)
 	{
@@ -160,6 +182,117 @@ public class SlotsTests
 		finally
 		{
 			World.server.disabledGames.Clear();
+			GoHome();
+		}
+	}
+
+	[Fact]
+	public void Sm2BottlesSendOnePickAdvanceGatesAndMultiplierAndPoisonEndsAndPays()
+	{
+		long won = -1;
+		try
+		{
+			EnterMachine("slotbonus2", "slotmachine2", new long[] { 2, 0, 1, 1, 3 }, new long[] { 1, 0, 1, 2, 3 });
+			SM2PanelMinigame panel = Place("SM2Panel", @"{ 'components': { 'SM2PanelMinigame': {
+				'm_GroupBottle': { 'children': [" + Children("B", 5, "SM2MinigameBottle") + @"] },
+				'm_PanelMap': { 'components': { 'SM2MinigameMap': { 'm_GroupGate': { 'children': [" + Children("Gate", 4, "SM2MinigameGate", "'m_Level': {1}") + @"] } } } } } } }")
+				.GetComponent<SM2PanelMinigame>();
+			panel.SetCallback(money => won = money);
+			panel.SetData(100, 1);
+			Assert.True(World.Active("Gate0/m_ImgGate/m_ImageOn") && !World.Active("Gate1/m_ImgGate/m_ImageOn"));
+
+			World.Run("click B0 DoClick");
+			World.Run("click B1 DoClick");
+			World.Until(() => World.Text("SM2Panel/m_TxtX") == "X2");
+			Assert.Equal("200", World.Text("SM2Panel/m_TxtWin"));
+			Assert.Equal(1, User("slotbonus2").miniGame.stage);
+			Assert.Empty(User("slotbonus2").miniGame.opened);
+			World.Until(() => World.Active("Gate1/m_ImgGate/m_ImageOn") && World.Text("Gate0/m_TxtX") == "200");
+			World.Run("click B1 DoClick");
+			Assert.Empty(User("slotbonus2").miniGame.opened);
+			World.Until(() => !World.Active("m_PanelMap"));
+
+			World.Run("click B1 DoClick");
+			World.Until(() => GameData.main.GetBalance() == Server.START_BALANCE + 200);
+			Assert.Equal(new[] { "die", "win" }, new[] { Animation("B1"), Animation("B4") });
+			Assert.Equal(Server.START_BALANCE + 200, User("slotbonus2").balance);
+			Assert.Null(User("slotbonus2").miniGame);
+			World.Until(() => won == 200);
+			Assert.Equal("idle", Animation("B1"));
+		}
+		finally
+		{
+			GoHome();
+		}
+	}
+
+	[Fact]
+	public void Sm3DigsCountTurnsKeyAddsOneTreasurePaysMoreAndLastTurnEndsAndPays()
+	{
+		long won = -1;
+		long[] plots = Enumerable.Repeat(1L, 30).ToArray();
+		plots[0] = Server.KEY;
+		plots[1] = Server.TREASURE;
+		try
+		{
+			EnterMachine("slotbonus3", "slotmachine3", plots);
+			SM3PanelMinigame panel = Place("SM3Panel", @"{ 'components': { 'SM3PanelMinigame': {
+				'm_GroupBottle': { 'children': [" + Children("P", 30, "SM3MinigameBottle") + "] } } } }").GetComponent<SM3PanelMinigame>();
+			panel.SetCallback(money => won = money);
+			panel.SetData(100, 1, GameData.main.GetSMConfigDataFromCode("slotmachine3").turnInMinigame);
+			Assert.Equal("5", World.Text("SM3Panel/m_TxtTurn"));
+			for (int i = 0; i < 6; i++)
+			{
+				World.Run("click P" + i + " DoClick");
+				World.Until(() => User("slotbonus3").miniGame == null || User("slotbonus3").miniGame.opened.Count == i + 1);
+				World.Wait(1.6f);
+				if (i == 0)
+					Assert.Equal(new[] { "5", "key" }, new[] { World.Text("SM3Panel/m_TxtTurn"), World.host.Find("P0/m_SpineBottle").GetComponent<SpineHandler>().state.GetCurrent(1).Animation.Name });
+				if (i == 1)
+					Assert.Equal(new[] { "4", "1,000", "1,000" }, new[] { World.Text("SM3Panel/m_TxtTurn"), World.Text("SM3Panel/m_TxtWin"), World.Text("P1/m_TxtMoney") });
+			}
+			Assert.Equal(Server.START_BALANCE + 1400, GameData.main.GetBalance());
+			World.Until(() => won == 1400);
+			Assert.Equal(new[] { 1400L, 1L }, new[] { User("slotbonus3").slotHistory[0].money, User("slotbonus3").slotHistory[0].type });
+		}
+		finally
+		{
+			GoHome();
+		}
+	}
+
+	[Fact]
+	public void Sm4AutoOpensWhenCountdownRunsOutViperEndsAndPickedCardMultipliesThePay()
+	{
+		long won = -1;
+		long[] bottles = Enumerable.Repeat(1L, 15).ToArray();
+		bottles[0] = 3;
+		bottles[1] = 0;
+		try
+		{
+			EnterMachine("slotbonus4", "slotmachine4", bottles, new long[] { 2, 3, 1 });
+			SM4PanelMinigame panel = Place("SM4Panel", @"{ 'components': { 'SM4PanelMinigame': {
+				'm_GroupBottle': { 'children': [" + Children("B", 15, "SM4MinigameBottle") + @"] },
+				'm_PanelMap': { 'components': { 'SM4MinigameMap': { 'm_GroupCard': { 'children': [" + Children("Card", 3, "SM4MinigameCardRate", "'m_Id': {0}") + "] } } } } } } }")
+				.GetComponent<SM4PanelMinigame>();
+			panel.SetCallback(money => won = money);
+			panel.SetData(100);
+			Assert.False(World.Active("m_PanelMap"));
+			World.Run("click B0 DoClick");
+			World.Until(() => World.Text("SM4Panel/m_TxtX") == "X3");
+			Assert.StartsWith("Autoplay in ", World.Text("SM4Panel/m_TxtAuto"));
+
+			World.Until(() => World.Active("m_PanelMap"), 90);
+			Assert.Equal(new[] { "win", "die", "win" }, new[] { Animation("B0"), Animation("B1"), Animation("B2") });
+			World.Run("click Card1 DoClick");
+			World.Until(() => World.Text("Card2/m_TxtRate") == "X1");
+			Assert.Equal(new[] { "X9", "900", "X3" }, new[] { World.Text("SM4Panel/m_TxtX"), World.Text("SM4Panel/m_TxtWin"), World.Text("Card1/m_TxtRate") });
+			Assert.Equal("card_on", World.host.Find("Card1/m_ImgCard").GetComponent<UnityEngine.UI.Image>().sprite.name);
+			Assert.Equal(Server.START_BALANCE + 900, GameData.main.GetBalance());
+			World.Until(() => won == 900);
+		}
+		finally
+		{
 			GoHome();
 		}
 	}
