@@ -36,8 +36,9 @@ public class SlotsTests
 			World.Login(username, "secret1");
 			World.Until(() => GamePrefs.isLoggedIn);
 		}
+		GameData.main.gamecodeParent = "";
 		World.Run("call GameScene.DoJoinGame " + machine);
-		World.Until(() => World.Scene == "SlotMachineRoom");
+		World.Until(() => World.Scene == "SlotMachineRoom" && GameData.main.gamecodeParent == machine);
 	}
 
 	/// <summary>At a table of the machine, in its game scene; the next deals of its mini game queued.</summary>
@@ -290,6 +291,81 @@ public class SlotsTests
 			Assert.Equal("card_on", World.host.Find("Card1/m_ImgCard").GetComponent<UnityEngine.UI.Image>().sprite.name);
 			Assert.Equal(Server.START_BALANCE + 900, GameData.main.GetBalance());
 			World.Until(() => won == 900);
+		}
+		finally
+		{
+			GoHome();
+		}
+	}
+
+	[Fact]
+	public void GuidesShowThePayTablesOfTheStoredConfigAndPage()
+	{
+		try
+		{
+			for (int m = 1; m <= 4; m++)
+			{
+				EnterRoom("slotguide", "slotmachine" + m);
+				World.Run("call PopupSM" + m + "Guide.Show");
+				World.host.Frame();
+				Assert.Equal(new[] { "5 <color=#ff0>x160</color>", "5 <color=#ff0>JACKPOT</color>", "5 Jackpot: <color=#ff0>JACKPOT</color>" },
+					new[] { World.Text("Pay4/m_TxtX5"), World.Text("Pay0/m_TxtX5"), World.Text("PopupSM" + m + "Guide/m_RulerJackpot/m_TxtX5") });
+				Assert.Equal(m == 4, World.Active("Pay1/m_TxtX2"));
+				if (m == 2)
+				{
+					Assert.Equal("3 <color=#ff0>x1 Mini Game</color>", World.Text("Pay3/m_TxtX3"));
+					Assert.Equal("5 <color=#ff0>x15 Free Spin</color>", World.Text("Pay2/m_TxtX5"));
+					Assert.EndsWith("3 Scatter - 5 Free Spin", World.Text("PopupSM2Guide/m_TxtScatter"));
+					World.Run("click PopupSM2Guide DoClickNext");
+					Assert.Equal(-1280, World.host.Find("PopupSM2Guide/m_ScrollHelper/m_Content").GetComponent<RectTransform>().anchoredPosition.x);
+					World.Run("click PopupSM2Guide DoClickPrev");
+					World.Run("click PopupSM2Guide DoClickPrev");
+					Assert.Equal(-2560, World.host.Find("PopupSM2Guide/m_ScrollHelper/m_Content").GetComponent<RectTransform>().anchoredPosition.x);
+				}
+				if (m == 4)
+					Assert.Equal(new[] { "2 <color=#ff0>x2</color>", "3 <color=#ff0>x1 x2 x3</color>" }, new[] { World.Text("Pay1/m_TxtX2"), World.Text("m_RulerBonus/m_TxtX3") });
+				World.Run("click PopupSM" + m + "Guide DoRecycle");
+			}
+		}
+		finally
+		{
+			GoHome();
+		}
+	}
+
+	[Fact]
+	public void HistoryPagesTheMachinesRoundsAndTopListsItsJackpotsAndEveryonesBigWins()
+	{
+		try
+		{
+			EnterRoom("slothist", "slotmachine3");
+			lock (World.server.gate)
+				for (int i = 0; i < 7; i++)
+					User("slothist").slotHistory.Add(new SlotWin { time = 1000 * i, gamecode = i == 6 ? "slotmachine2" : "slotmachine3", username = "slothist", bet = 100, type = 1, money = 1000000000 + i });
+			World.server.AddJackpotWin("slothist", "slotmachine31", 100, 7777777);
+			World.server.AddJackpotWin("slothist", "minipoker1", 100, 5555555);
+
+			World.Run("call PopupSMHistory.Show slotmachine3");
+			World.Until(() => World.Text("CellSMHistory(Clone)/m_TxtMoney") == "1,000,000,005");
+			Assert.Equal(new[] { "1", "Mini Game", "100" }, new[] { World.Text("PopupSMHistory/m_TxtPage"), World.Text("CellSMHistory(Clone)/m_TxtType"), World.Text("CellSMHistory(Clone)/m_TxtBet") });
+			Assert.True(World.Active("PopupSMHistory/m_GoNext") && !World.Active("PopupSMHistory/m_GoPrev"));
+			World.Run("click PopupSMHistory DoClickNext");
+			World.Until(() => World.Text("PopupSMHistory/m_TxtPage") == "2");
+			Assert.Equal("1,000,000,000", World.Text("CellSMHistory(Clone)/m_TxtMoney"));
+			Assert.True(!World.Active("PopupSMHistory/m_GoNext") && World.Active("PopupSMHistory/m_GoPrev"));
+			World.Run("click PopupSMHistory DoRecycle");
+
+			World.Run("call PopupSMTop.Show slotmachine3");
+			World.Until(() => World.Active("CellSMTopJackpot(Clone)"));
+			Assert.Equal(new[] { "TOP JACKPOT", "Slot 3", "7,777,777", "slothist" }, new[] { World.Text("PopupSMTop/m_TxtTitle"),
+				World.Text("CellSMTopJackpot(Clone)/m_TxtJackpot"), World.Text("CellSMTopJackpot(Clone)/m_TxtMoney"), World.Text("CellSMTopJackpot(Clone)/m_TxtAccount") });
+			Assert.Equal(1, World.host.Find("m_PoolJackpot/m_ScrollRect/m_Content").transform.childCount);
+			World.Run("click TabBigwin DoClick");
+			World.Until(() => World.Active("CellSMTopBigwin(Clone)"));
+			Assert.Equal(new[] { "TOP BIGWIN", "Slot 2", "1,000,000,006" }, new[] { World.Text("PopupSMTop/m_TxtTitle"),
+				World.Text("CellSMTopBigwin(Clone)/m_TxtRoom"), World.Text("CellSMTopBigwin(Clone)/m_TxtMoney") });
+			Assert.False(World.Active("CellSMTopJackpot(Clone)"));
+			World.Run("click PopupSMTop DoRecycle");
 		}
 		finally
 		{
