@@ -10,6 +10,7 @@
 //   25     balance            Push; after cash-outs, their cancel and transfers (Shop.cs)
 //   38     top-up reply       TOPUP_WITH_CARD, GET_GIFTCODE
 //   3561   jackpot amounts    timer (jackpotPeriod)
+//   3600/3564 home banners and top jackpots  after log-in (Slots.cs)
 //   3560   jackpot win        Push; later rounds on a jackpot win
 //   8      duplicate log-in   to the old connection when the same user logs in again
 //   253    ping               timer (pingPeriod)
@@ -87,8 +88,11 @@ namespace GameServer
 		public TimeSpan pingPeriod = TimeSpan.FromSeconds(10);
 		public TimeSpan jackpotPeriod = TimeSpan.FromSeconds(5);
 		public TimeSpan sliderPeriod = TimeSpan.FromSeconds(60);
-		public readonly string[] jackpotCodes = { "minipoker1", "minipoker2", "minipoker3", "minislot331", "minislot332", "minislot333" };
-		public readonly long[] jackpotMoney = { 500000, 5000000, 50000000, 200000, 2000000, 20000000 };
+		public readonly string[] jackpotCodes = { "minipoker1", "minipoker2", "minipoker3", "minislot331", "minislot332", "minislot333",
+			"slotmachine11", "slotmachine12", "slotmachine13", "slotmachine21", "slotmachine22", "slotmachine23",
+			"slotmachine31", "slotmachine32", "slotmachine33", "slotmachine41", "slotmachine42", "slotmachine43" };
+		public readonly long[] jackpotMoney = { 500000, 5000000, 50000000, 200000, 2000000, 20000000,
+			1000000, 10000000, 100000000, 1200000, 12000000, 120000000, 1500000, 15000000, 150000000, 2000000, 20000000, 200000000 };
 		public int port { get; private set; }
 
 		/// <summary>The areas' requests by service id; each area's file of this class fills it in its Add* method.</summary>

@@ -62,6 +62,16 @@ public class SlotsTests
 		return World.host.Find(bottle + "/m_SpineBottle").GetComponent<SpineHandler>().state.GetCurrent(0).Animation.Name;
 	}
 
+	/// <summary>The jackpot shown counts up to the server's amount, its rate of 1 hidden.</summary>
+	static void AssertJackpot(string handler, string gamecode)
+	{
+		long money;
+		lock (World.server.gate)
+			money = World.server.jackpotMoney[Array.IndexOf(World.server.jackpotCodes, gamecode)];
+		Assert.InRange(long.Parse(World.Text(handler + "/m_TxtMoney").Replace(",", "")), money * 97 / 100, money);
+		Assert.False(World.Active(handler + "/m_GoX"));
+	}
+
 	static void GoHome()
 	{
 		Game.main.LoadScene("HomeScene");
@@ -86,19 +96,12 @@ public class SlotsTests
 			Assert.Equal(2, config.lstSpecialSMRulerData.Count);
 			Assert.Equal(24, config.GetMatrixFromColId(4).Count);
 			Assert.Equal(1000, config.GetBet("slotmachine12").money);
-			World.server.Push("slotroom", IService.GET_BOOM_EVENT, new CommonVectorValue
-			{
-				lstStringValue = { "slotmachine11", "slotmachine12", "slotmachine13" },
-				lstIntValue = { 5000000, 1, 50000000, 1, 500000000, 2 }
-			});
-			World.Until(() => GameData.main.GetJackpotFromCode("slotmachine13")?.xRate == 2);
+			World.Until(() => GameData.main.GetJackpotFromCode("slotmachine13") != null, 60);
 
 			Place("PanelSMRoom", Room);
 			Assert.Equal(new[] { "BET: 100", "BET: 1,000", "BET: 10,000", "" },
 				new[] { World.Text("Gate1/m_TxtBet"), World.Text("Gate2/m_TxtBet"), World.Text("Gate3/m_TxtBet"), World.Text("Trial/m_TxtBet") });
-			Assert.InRange(long.Parse(World.Text("Gate3/m_Jackpot/m_TxtMoney").Replace(",", "")), 480000000, 500000000);
-			Assert.Equal("2", World.Text("Gate3/m_Jackpot/m_TxtX"));
-			Assert.False(World.Active("Gate2/m_Jackpot/m_GoX"));
+			AssertJackpot("Gate3/m_Jackpot", "slotmachine13");
 			Assert.Equal("", World.Text("Trial/m_Jackpot/m_TxtMoney"));
 
 			World.Run("click PanelSMRoom DoClickBack");
@@ -152,14 +155,6 @@ public class SlotsTests
 			World.Until(() => GamePrefs.isLoggedIn && World.Active("CellHomeTopJackpot(Clone)"));
 			Assert.False(World.Active("TilePoker"));
 			Assert.True(World.Active("TileSlot2"));
-			World.server.Push("slothome", IService.GET_BOOM_EVENT, new CommonVectorValue
-			{
-				lstStringValue = { "slotmachine11", "slotmachine13", "minipoker1" },
-				lstIntValue = { 5000000, 1, 500000000, 3, 100, 1 }
-			});
-			World.Until(() => World.Text("m_ArrayJackpot1/m_TxtMoney") != "");
-			Assert.InRange(long.Parse(World.Text("m_ArrayJackpot1/m_TxtMoney").Replace(",", "")), 480000000, 500000000);
-			Assert.Equal("3", World.Text("m_ArrayJackpot1/m_TxtX"));
 
 			Assert.Equal(new[] { "slothome", "SLOT 1", "9,000,000" }, new[] { World.Text("CellHomeTopJackpot(Clone)/m_TxtName"),
 				World.Text("CellHomeTopJackpot(Clone)/m_TxtGame"), World.Text("CellHomeTopJackpot(Clone)/m_TxtMoney") });
@@ -171,6 +166,8 @@ public class SlotsTests
 			Assert.True(Focused(1) && !Focused(0));
 			World.Wait(10.5f);
 			Assert.True(Focused(0));
+			World.Until(() => World.Text("m_ArrayJackpot1/m_TxtMoney") != "", 60);
+			AssertJackpot("m_ArrayJackpot1", "slotmachine13");
 
 			World.host.Find("m_GroupEvent").transform.GetChild(1).GetComponent<CellHomeEvent>().DoClick();
 			World.Until(() => World.Active("PopupWebviewHomeEvent"));
@@ -371,5 +368,32 @@ public class SlotsTests
 		{
 			GoHome();
 		}
+	}
+
+	[Fact]
+	public void AwardsCountUpAndFadeAndBonusCountdownsCallBackWhenTheyRunOut()
+	{
+		World.Guest();
+		World.Run("call PopupSMAward.ShowAwardBigwin SLOT 7500");
+		World.Run("call PopupSMAward.ShowAwardMoney SLOT 300");
+		World.host.Frame();
+		Assert.InRange(long.Parse(World.Text("PopupSMAwardBigwinSLOT/m_TxtBigwin").Replace(",", "")), 1, 7400);
+		Assert.True(World.Active("PopupSMAwardBigwinSLOT/m_BoxBigwinAward") && !World.Active("PopupSMAwardBigwinSLOT/m_BoxMoneyAward"));
+		World.Until(() => World.Text("PopupSMAwardBigwinSLOT/m_TxtBigwin") == "7,500" && World.Text("PopupSMAwardMoneySLOT/m_TxtMoneyContent") == "300");
+		Assert.Equal("SLOT", World.Text("PopupSMAwardMoneySLOT/m_TxtMoneyTitle"));
+		World.Wait(1);
+		Assert.True(World.Active("PopupSMAwardBigwinSLOT"));
+		World.Until(() => !World.Active("PopupSMAwardBigwinSLOT") && !World.Active("PopupSMAwardMoneySLOT"), 4);
+
+		bool freespin = false, minigame = false;
+		PopupSMBonus.ShowBonusFreespin(3, () => freespin = true);
+		PopupSMBonus.ShowBonusMinigame(() => minigame = true);
+		World.host.Frame();
+		Assert.Equal(new[] { "Auto spin in 05", "Autoplay in 10" }, new[] { World.Text("PopupSMBonusFreespin/m_TxtFreespin"), World.Text("PopupSMBonusMinigame/m_TxtMinigame") });
+		World.Until(() => freespin, 60);
+		Assert.False(minigame || World.Active("PopupSMBonusFreespin"));
+		Assert.True(World.Active("PopupSMBonusMinigame/m_BoxMinigame"));
+		World.Until(() => minigame, 60);
+		Assert.False(World.Active("PopupSMBonusMinigame"));
 	}
 }
