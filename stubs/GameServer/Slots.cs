@@ -107,15 +107,14 @@ namespace GameServer
 				c.Send(IService.GET_HOME_TOP_JACKPOT, answer);
 			};
 
-			// [gamecode]: the ruler (5 pays a symbol), 5 reel strips each ended by -1, the special ruler
+			// [gamecode], a guest's too: the ruler (5 pays a symbol), 5 reel strips each ended by -1, the special ruler
 			// [scatter id, scatter's 5 free spins, bonus's 5 mini game rates, mini game turns, bonus id], the 3 bets
 			foreach (var machine in slotMachines)
 				handlers[machine.Key] = (c, body) =>
 				{
-					var user = LoggedIn(c);
-					if (user == null)
-						return;
-					user.slotMachine = machine.Value;
+					var user = Player(c);
+					if (user != null)
+						user.slotMachine = machine.Value;
 					var ruler = new CommonVectorValue();
 					for (int s = 0; s < SYMBOLS; s++)
 						ruler.lstIntValue.AddRange(s == 2 || s == 3 ? new long[5] : new long[] { 0, s == 1 ? 2 : 0, 2 * (SYMBOLS - s), 10 * (SYMBOLS - s), s == 0 ? 0 : 40 * (SYMBOLS - s) });
@@ -134,26 +133,28 @@ namespace GameServer
 						config.aAction.Add(new Action { service = machine.Key, data = Bytes(part) });
 					c.Send(machine.Key, config);
 				};
-			// [gamecode(, password)]: the player sits at the machine's table
+			// [gamecode(, password)]: the player sits at the machine's table (a guest too, for the trial gates)
 			handlers[IService.JOIN_TABLE] = (c, body) =>
 			{
-				var user = LoggedIn(c);
-				if (user == null)
-					return;
+				var user = Player(c);
 				string code = Parse<CommonVectorValue>(body).lstStringValue[0];
 				if (!slotMachines.ContainsValue(code))
 				{
 					Error(c, "No such table");
 					return;
 				}
-				user.slotMachine = code;
-				user.miniGame = null;
+				if (user != null)
+				{
+					user.slotMachine = code;
+					user.miniGame = null;
+				}
 				c.Send(IService.JOIN_TABLE, new JoinTableResponse());
 			};
 			// answered with nothing
 			handlers[IService.LEAVE_ROOM] = (c, body) =>
 			{
-				if (c.username != null && users.TryGetValue(c.username, out var user))
+				var user = Player(c);
+				if (user != null)
 				{
 					user.slotMachine = "";
 					user.miniGame = null;
@@ -209,6 +210,9 @@ namespace GameServer
 				});
 			};
 		}
+
+		/// <summary>The account of a logged-in connection, else null (a guest).</summary>
+		Account Player(Connection c) => c.username != null && users.TryGetValue(c.username, out var user) ? user : null;
 
 		void AddNames(CommonVectorValue m, SlotWin w)
 		{

@@ -89,6 +89,10 @@ public class SlotsTests
 	{
 		try
 		{
+			World.Guest();
+			World.Run("call GameScene.DoJoinGame slotmachine4");
+			World.Until(() => World.Scene == "SlotMachineRoom");
+			GoHome();
 			EnterRoom("slotroom", "slotmachine1");
 			SMConfigData config = GameData.main.GetSMConfigDataFromCode("slotmachine1");
 			Assert.Equal("slotmachine1", GameData.main.gamecodeParent);
