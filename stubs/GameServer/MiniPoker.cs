@@ -71,6 +71,7 @@ namespace GameServer
 			{
 				win = jackpotMoney[jackpot];
 				jackpotMoney[jackpot] = bet * 5000;
+				AddJackpotWin(user.username, code, bet, win);
 			}
 			else if (hand != null && (hand.type != PokerHandCheck.Type.Pair || hand.lstCardId[0] / 4 == 0 || hand.lstCardId[0] / 4 >= 10))
 				win = bet * MNPK_PAY[(int)hand.type];

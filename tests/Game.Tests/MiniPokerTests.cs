@@ -181,6 +181,8 @@ public class MiniPokerTests
 		lock (World.server.gate)
 			jackpot = User("pkjackpot").mnpkHistory[0][3];
 		Assert.True(jackpot > before);
+		lock (World.server.gate)
+			Assert.Contains(World.server.jackpotWins, w => w.username == "pkjackpot" && w.gamecode == "minipoker1" && w.money == jackpot);
 		JackpotHandler display = World.host.Find("PopupMNPoker/m_Jackpot").GetComponent<JackpotHandler>();
 		World.Until(() => display.preventUpdate);
 
