@@ -11,8 +11,8 @@ namespace GameServer
 {
 	public partial class Account
 	{
-		/// <summary>Club33 spins, newest first: time (ms), bet, lines, winning lines, type (0 spin, 2 jackpot), win.</summary>
-		public readonly List<long[]> club33History = new List<long[]>();
+		/// <summary>Club33 spins, oldest first (type 0 spin, 2 jackpot).</summary>
+		public readonly List<SlotWin> club33History = new List<SlotWin>();
 	}
 
 	public partial class Server
@@ -43,9 +43,6 @@ namespace GameServer
 			new[] { 0, 1, 1 }, new[] { -1, 1, 0 },
 		};
 		const int CLUB33_WILD = 1;
-		public const int CLUB33_PAGE = 10;
-		/// <summary>Every player's winning spins, biggest first: [time, bet, lines, winning lines, win] and [username, screen name, pot].</summary>
-		readonly List<(long[] row, string[] names)> club33Bigwins = new List<(long[], string[])>();
 
 		partial void AddClub33()
 		{
@@ -62,24 +59,20 @@ namespace GameServer
 				c.Send(id, new ListAction { aAction = { Packed(id, ruler), Packed(id, matrix), Packed(id, bets) } });
 			};
 			handlers[IService.MNSM_CLUB33_PLAY] = (c, body) => Club33Play(c, Parse<CommonVectorValue>(body).lstIntValue);
+			// [page]: the player's spins, newest first, as SM_HISTORY's rows
 			handlers[IService.MNSM_CLUB33_HISTORY] = (c, body) =>
 			{
 				var user = LoggedIn(c);
 				if (user != null)
-					c.Send(IService.MNSM_CLUB33_HISTORY, Club33Page(Parse<CommonVectorValue>(body).lstIntValue[0], user.club33History.Select(row => (row, new string[0])).ToList()));
+					SendPage(c, IService.MNSM_CLUB33_HISTORY, body, Enumerable.Reverse(user.club33History), (w, m) => m.lstIntValue.AddRange(new[] { w.time, w.bet, w.line, w.lineWin, w.type, w.money }));
 			};
-			handlers[IService.MNSM_CLUB33_BIGWIN] = (c, body) =>
-				c.Send(IService.MNSM_CLUB33_BIGWIN, Club33Page(Parse<CommonVectorValue>(body).lstIntValue[0], club33Bigwins));
-		}
-
-		/// <summary>[page, rows after it, the page's ints], and its strings.</summary>
-		static CommonVectorValue Club33Page(long page, List<(long[] row, string[] names)> rows)
-		{
-			var shown = rows.Skip((int)page * CLUB33_PAGE).Take(CLUB33_PAGE).ToList();
-			var answer = new CommonVectorValue { lstIntValue = { page, Math.Max(0, rows.Count - (page + 1) * CLUB33_PAGE) } };
-			answer.lstIntValue.AddRange(shown.SelectMany(r => r.row));
-			answer.lstStringValue.AddRange(shown.SelectMany(r => r.names));
-			return answer;
+			// [page]: every player's winning spins, biggest first, as SM_TOP_BIGWIN's rows
+			handlers[IService.MNSM_CLUB33_BIGWIN] = (c, body) => SendPage(c, IService.MNSM_CLUB33_BIGWIN, body,
+				users.Values.SelectMany(a => a.club33History).Where(w => w.money > 0).OrderByDescending(w => w.money), (w, m) =>
+				{
+					m.lstIntValue.AddRange(new[] { w.time, w.bet, w.line, w.lineWin, w.money });
+					AddNames(m, w);
+				});
 		}
 
 		/// <summary>
@@ -124,6 +117,7 @@ namespace GameServer
 				{
 					money = jackpotWin = jackpotMoney[jackpot];
 					jackpotMoney[jackpot] = bet * 2000;
+					AddJackpotWin(user.username, code, bet, money);
 				}
 				if (money <= 0)
 					continue;
@@ -135,13 +129,7 @@ namespace GameServer
 			reply.Add(user.balance);
 			c.Send(IService.MNSM_CLUB33_PLAY, new CommonVectorValue { lstIntValue = reply });
 
-			long[] row = { DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(), bet, lines.Count, lineWin, jackpotWin > 0 ? 2 : 0, win };
-			user.club33History.Insert(0, row);
-			if (win > 0)
-			{
-				var bigwin = (new[] { row[0], bet, lines.Count, lineWin, win }, new[] { user.username, ToProto(user).screenName, code });
-				club33Bigwins.Insert(club33Bigwins.TakeWhile(b => b.row[4] > win).Count(), bigwin);
-			}
+			user.club33History.Add(new SlotWin { time = Now(), username = user.username, gamecode = code, bet = bet, line = lines.Count, lineWin = lineWin, type = jackpotWin > 0 ? 2 : 0, money = win });
 			if (jackpotWin > 0)
 				c.Send(IService.GET_BOOM_AWARD, new CommonVectorValue { lstIntValue = { jackpotWin, 1, user.balance }, lstStringValue = { code } });
 		}

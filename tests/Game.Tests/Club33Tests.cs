@@ -57,6 +57,18 @@ public class Club33Tests
 		return row.Find("m_SpineWild").gameObject.activeSelf ? "wild" : row.Find("m_ImgSymbol").GetComponent<Image>().sprite.name;
 	}
 
+	/// <summary>Spins three wilds on pot minislot331, its jackpot set to pot; returns the spin's win.</summary>
+	static long WinJackpot(string username, long pot)
+	{
+		PopupMNSMClub33.JACKPOT_PROTO = null;
+		lock (World.server.gate)
+			World.server.jackpotMoney[3] = pot;
+		Stack(WildsInMiddle);
+		World.Run("click PopupMNSMClub33 DoClickSpin");
+		World.Until(() => PopupMNSMClub33.JACKPOT_PROTO != null);
+		return User(username).club33History.Last().money;
+	}
+
 	static bool On(string button)
 	{
 		return World.Active(button + "/m_GoOn");
@@ -122,7 +134,8 @@ public class Club33Tests
 		Assert.Equal("You cannot change your pay line while playing", World.Text("Toast/m_TxtContent"));
 		Assert.Equal("10 LINES", World.Text("PopupMNSMClub33/m_TxtLine"));
 		// Even ids are lines 1, 3, ..., 19: of the winning 1, 12 and 13, line 12 is not played.
-		Assert.Equal(new long[] { 100, 10, 2, 0, 5200 }, User("c33lines").club33History[0].Skip(1));
+		SlotWin spin = User("c33lines").club33History[0];
+		Assert.Equal(new long[] { 100, 10, 2, 0, 5200 }, new[] { spin.bet, spin.line, spin.lineWin, spin.type, spin.money });
 		World.Until(() => World.Active("Line2/m_Image"));
 		Assert.True(World.Active("Line14/m_Image") && !World.Active("Line13/m_Image"));
 		World.Run("click PopupMNSMClub33SelectPayLine DoRecycle");
@@ -163,13 +176,8 @@ public class Club33Tests
 	public void ThreeWildsWinThePotsJackpotWithBigWinAndAwardBeforeTheNextSpin()
 	{
 		Open("c33jackpot");
-		PopupMNSMClub33.JACKPOT_PROTO = null;
-		lock (World.server.gate)
-			World.server.jackpotMoney[3] = 5000000;
-		Stack(WildsInMiddle);
+		long win = WinJackpot("c33jackpot", 5000000), jackpot = win - 5400;
 		World.Run("click PopupMNSMClub33 DoClickAutoSpin");
-		World.Until(() => PopupMNSMClub33.JACKPOT_PROTO != null);
-		long win = User("c33jackpot").club33History[0][5], jackpot = win - 5400;
 		Assert.True(jackpot >= 5000000);
 		lock (World.server.gate)
 			Assert.InRange(World.server.jackpotMoney[3], 200000, 300000);
@@ -186,6 +194,40 @@ public class Club33Tests
 		World.Run("click PopupSMAward(Clone)/m_TweenFade Play 0");
 		World.Until(() => Spins("c33jackpot") == 2);
 		World.Run("click PopupMNSMClub33 DoClickAutoSpin");
+		World.Run("click PopupMNSMClub33 DoDestroy");
+	}
+
+	[Fact]
+	public void HistoryPagesThePlayersSpinsAndTopListsTheJackpotAndBigWin()
+	{
+		Open("c33history");
+		lock (World.server.gate)
+			for (int i = 0; i < Server.SLOT_PAGE; i++)
+				User("c33history").club33History.Add(new SlotWin { bet = 1000, line = 5 });
+		long win = WinJackpot("c33history", 90000000);
+
+		World.Run("click PopupMNSMClub33 DoClickHistory");
+		World.Until(() => World.Text("CellSMHistory(Clone)/m_TxtMoney") == Util.FormatKoinK(win));
+		Assert.Equal(new[] { "1", "Jackpot", "100", "20", "8" }, new[] { World.Text("PopupSMHistory/m_TxtPage"), World.Text("CellSMHistory(Clone)/m_TxtType"),
+			World.Text("CellSMHistory(Clone)/m_TxtBet"), World.Text("CellSMHistory(Clone)/m_TxtLine"), World.Text("CellSMHistory(Clone)/m_TxtLineWin") });
+		Assert.True(World.Active("PopupSMHistory/m_GoNext") && !World.Active("PopupSMHistory/m_GoPrev"));
+		World.Run("click PopupSMHistory DoClickNext");
+		World.Until(() => World.Text("PopupSMHistory/m_TxtPage") == "2");
+		Assert.Equal(new[] { "Spin", "1,000", "0" }, new[] { World.Text("CellSMHistory(Clone)/m_TxtType"), World.Text("CellSMHistory(Clone)/m_TxtBet"), World.Text("CellSMHistory(Clone)/m_TxtMoney") });
+		Assert.True(!World.Active("PopupSMHistory/m_GoNext") && World.Active("PopupSMHistory/m_GoPrev"));
+		World.Run("click PopupSMHistory DoRecycle");
+
+		World.Run("click PopupMNSMClub33 DoClickTop");
+		World.Until(() => World.Text("CellSMTopJackpot(Clone)/m_TxtMoney") == Util.FormatKoinK(win - 5400));
+		Assert.Equal(new[] { "TOP JACKPOT", "Club 33", "c33history" }, new[] { World.Text("PopupSMTop/m_TxtTitle"),
+			World.Text("CellSMTopJackpot(Clone)/m_TxtJackpot"), World.Text("CellSMTopJackpot(Clone)/m_TxtAccount") });
+		World.Run("click TabBigwin DoClick");
+		World.Until(() => World.Text("CellSMTopBigwin(Clone)/m_TxtMoney") == Util.FormatKoinK(win));
+		Assert.Equal(new[] { "TOP BIGWIN", "Club 33", "c33history", "8" }, new[] { World.Text("PopupSMTop/m_TxtTitle"),
+			World.Text("CellSMTopBigwin(Clone)/m_TxtRoom"), World.Text("CellSMTopBigwin(Clone)/m_TxtAccount"), World.Text("CellSMTopBigwin(Clone)/m_TxtLineWin") });
+		World.Run("click PopupSMTop DoRecycle");
+		World.Until(() => World.Active("PopupSMAward(Clone)"));
+		World.Run("click PopupSMAward(Clone)/m_TweenFade Play 0");
 		World.Run("click PopupMNSMClub33 DoDestroy");
 	}
 
