@@ -148,6 +148,8 @@ public class SlotsTests
 	{
 		World.Guest();
 		World.server.disabledGames.Add("minipoker");
+		lock (World.server.gate)
+			World.server.jackpotWins.Clear();
 		World.server.AddJackpotWin("slothome", "slotmachine12", 1000, 9000000);
 		try
 		{
@@ -357,12 +359,12 @@ public class SlotsTests
 			World.Run("click PopupSMHistory DoRecycle");
 
 			World.Run("call PopupSMTop.Show slotmachine3");
-			World.Until(() => World.Active("CellSMTopJackpot(Clone)"));
+			World.Until(() => World.Text("CellSMTopJackpot(Clone)/m_TxtMoney") == "7,777,777");
 			Assert.Equal(new[] { "TOP JACKPOT", "Slot 3", "7,777,777", "slothist" }, new[] { World.Text("PopupSMTop/m_TxtTitle"),
 				World.Text("CellSMTopJackpot(Clone)/m_TxtJackpot"), World.Text("CellSMTopJackpot(Clone)/m_TxtMoney"), World.Text("CellSMTopJackpot(Clone)/m_TxtAccount") });
 			Assert.Equal(1, World.host.Find("m_PoolJackpot/m_ScrollRect/m_Content").transform.childCount);
 			World.Run("click TabBigwin DoClick");
-			World.Until(() => World.Active("CellSMTopBigwin(Clone)"));
+			World.Until(() => World.Text("CellSMTopBigwin(Clone)/m_TxtMoney") == "1,000,000,006");
 			Assert.Equal(new[] { "TOP BIGWIN", "Slot 2", "1,000,000,006" }, new[] { World.Text("PopupSMTop/m_TxtTitle"),
 				World.Text("CellSMTopBigwin(Clone)/m_TxtRoom"), World.Text("CellSMTopBigwin(Clone)/m_TxtMoney") });
 			Assert.False(World.Active("CellSMTopJackpot(Clone)"));

@@ -23,6 +23,8 @@ public static class World
 
 	static World()
 	{
+		// The tests push their own slider messages; the timer's would come between them.
+		server.sliderPeriod = TimeSpan.FromHours(1);
 		int port = server.Start(0);
 		string url = "http://127.0.0.1:" + port;
 		Environment.SetEnvironmentVariable("GAME_HOST_MAP", "game-server.example=" + url + ",upload.example=" + url);
