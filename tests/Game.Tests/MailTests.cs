@@ -27,7 +27,7 @@ public class MailTests
 		return cell.Find(child).gameObject.activeSelf;
 	}
 
-	public static void LoginAs(string username)
+	internal static void LoginAs(string username)
 	{
 		World.Login(username, "secret1");
 		World.Until(() => GamePrefs.isLoggedIn);
