@@ -21,16 +21,10 @@ public class Club33Tests
 		World.Until(() => World.Text("minislot331/m_TextUI") == "100");
 	}
 
-	static Account User(string username)
-	{
-		lock (World.server.gate)
-			return World.server.users[username];
-	}
-
 	static int Spins(string username)
 	{
 		lock (World.server.gate)
-			return User(username).club33History.Count;
+			return World.User(username).club33History.Count;
 	}
 
 	static void Stack(params int[][] stops)
@@ -66,7 +60,7 @@ public class Club33Tests
 		Stack(WildsInMiddle);
 		World.Run("click PopupMNSMClub33 DoClickSpin");
 		World.Until(() => PopupMNSMClub33.JACKPOT_PROTO != null);
-		return User(username).club33History.Last().money;
+		return World.User(username).club33History.Last().money;
 	}
 
 	static bool On(string button)
@@ -134,7 +128,7 @@ public class Club33Tests
 		Assert.Equal("You cannot change your pay line while playing", World.Text("Toast/m_TxtContent"));
 		Assert.Equal("10 LINES", World.Text("PopupMNSMClub33/m_TxtLine"));
 		// Even ids are lines 1, 3, ..., 19: of the winning 1, 12 and 13, line 12 is not played.
-		SlotWin spin = User("c33lines").club33History[0];
+		SlotWin spin = World.User("c33lines").club33History[0];
 		Assert.Equal(new long[] { 100, 10, 2, 0, 5200 }, new[] { spin.bet, spin.line, spin.lineWin, spin.type, spin.money });
 		World.Until(() => World.Active("Line2/m_Image"));
 		Assert.True(World.Active("Line14/m_Image") && !World.Active("Line13/m_Image"));
@@ -166,8 +160,8 @@ public class Club33Tests
 			Assert.True(Row(col, 0).Find("m_FrameWin").gameObject.activeSelf);
 			Assert.False(Row(col, 120).Find("m_FrameWin").gameObject.activeSelf || Row(col, -120).Find("m_FrameWin").gameObject.activeSelf);
 		}
-		Assert.Equal(Server.START_BALANCE + 3400, User("c33spin").balance);
-		Assert.Equal(User("c33spin").balance, GameData.main.GetBalance());
+		Assert.Equal(Server.START_BALANCE + 3400, World.User("c33spin").balance);
+		Assert.Equal(World.User("c33spin").balance, GameData.main.GetBalance());
 		Assert.False(World.Active("PopupSMAwardBigwinCLUB 33"));
 		World.Run("click PopupMNSMClub33 DoDestroy");
 	}
@@ -203,7 +197,7 @@ public class Club33Tests
 		Open("c33history");
 		lock (World.server.gate)
 			for (int i = 0; i < Server.SLOT_PAGE; i++)
-				User("c33history").club33History.Add(new SlotWin { bet = 1000, line = 5 });
+				World.User("c33history").club33History.Add(new SlotWin { bet = 1000, line = 5 });
 		long win = WinJackpot("c33history", 90000000);
 
 		World.Run("click PopupMNSMClub33 DoClickHistory");
@@ -246,7 +240,7 @@ public class Club33Tests
 		Assert.Equal(spins, Spins("c33auto"));
 
 		lock (World.server.gate)
-			User("c33auto").balance = 4500;
+			World.User("c33auto").balance = 4500;
 		World.server.Push("c33auto", IService.UPDATE_BALANCE, new bem.proto.CommonVectorValue { lstIntValue = { 4500 } });
 		World.Until(() => GameData.main.GetBalance() == 4500);
 		Stack(Nothing, Nothing);

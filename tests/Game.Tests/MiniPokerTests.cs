@@ -21,16 +21,10 @@ public class MiniPokerTests
 		World.Until(() => World.Text("minipoker1/m_TextUI") == "100");
 	}
 
-	static Account User(string username)
-	{
-		lock (World.server.gate)
-			return World.server.users[username];
-	}
-
 	static int Rounds(string username)
 	{
 		lock (World.server.gate)
-			return User(username).mnpkHistory.Count;
+			return World.User(username).mnpkHistory.Count;
 	}
 
 	static void Stack(params int[] cards)
@@ -109,8 +103,8 @@ public class MiniPokerTests
 		World.Until(() => World.Text("LabelEffect(Clone)/m_TxtLight") == "Two Pair");
 		World.Until(() => World.Text("KoinEffect(Clone)/m_TxtLight") == "+500");
 		Assert.Equal(new[] { "card_j_s", "card_5_c", "card_j_c", "card_5_s", "card_9_h" }, new[] { Shown(0), Shown(1), Shown(2), Shown(3), Shown(4) });
-		Assert.Equal(Server.START_BALANCE + 400, User("pkspin").balance);
-		Assert.Equal(User("pkspin").balance, GameData.main.GetBalance());
+		Assert.Equal(Server.START_BALANCE + 400, World.User("pkspin").balance);
+		Assert.Equal(World.User("pkspin").balance, GameData.main.GetBalance());
 		World.Run("click PopupMNPoker DoDestroy");
 	}
 
@@ -129,7 +123,7 @@ public class MiniPokerTests
 		Assert.Equal(rounds, Rounds("pkauto"));
 
 		lock (World.server.gate)
-			User("pkauto").balance = 250;
+			World.User("pkauto").balance = 250;
 		World.server.Push("pkauto", IService.UPDATE_BALANCE, new bem.proto.CommonVectorValue { lstIntValue = { 250 } });
 		World.Until(() => GameData.main.GetBalance() == 250);
 		Stack(Nothing);
@@ -154,7 +148,7 @@ public class MiniPokerTests
 
 		string cell = "PopupMNPKHistory/m_Pool/m_ScrollRect/m_Content/CellMNPKHistory(Clone)/";
 		Assert.Equal("HISTORY MINI POKER", World.Text("PopupMNPKHistory/m_TxtTitle"));
-		Assert.Equal(User("pkhistory").mnpkHistory[0][0].ToString(), World.Text(cell + "m_TxtSession"));
+		Assert.Equal(World.User("pkhistory").mnpkHistory[0][0].ToString(), World.Text(cell + "m_TxtSession"));
 		Assert.Equal("100", World.Text(cell + "m_TxtBet"));
 		Assert.Equal("500", World.Text(cell + "m_TxtMoney"));
 		Transform cards = World.host.Find(cell + "m_GroupCard").transform;
@@ -179,7 +173,7 @@ public class MiniPokerTests
 		World.Run("click PopupMNPoker DoClickAutoSpin");
 		World.Until(() => PopupMNPoker.JACKPOT_PROTO != null);
 		lock (World.server.gate)
-			jackpot = User("pkjackpot").mnpkHistory[0][3];
+			jackpot = World.User("pkjackpot").mnpkHistory[0][3];
 		Assert.True(jackpot > before);
 		lock (World.server.gate)
 			Assert.Contains(World.server.jackpotWins, w => w.username == "pkjackpot" && w.gamecode == "minipoker1" && w.money == jackpot);
@@ -193,7 +187,7 @@ public class MiniPokerTests
 		World.Wait(5);
 		Assert.Equal(1, Rounds("pkjackpot"));
 		Assert.Equal(Server.START_BALANCE - 100 + jackpot, GameData.main.GetBalance());
-		Assert.Equal(GameData.main.GetBalance(), User("pkjackpot").balance);
+		Assert.Equal(GameData.main.GetBalance(), World.User("pkjackpot").balance);
 
 		World.Run("click PopupSMAward(Clone)/m_TweenFade Play 0");
 		World.Until(() => Rounds("pkjackpot") == 2);

@@ -10,12 +10,6 @@ using Object = UnityEngine.Object;
 
 public class SlotsTests
 {
-	static Account User(string username)
-	{
-		lock (World.server.gate)
-			return World.server.users[username];
-	}
-
 	/// <summary>Puts a scene-held object in the scene, built from the view given here with ' for " (scenes are not written).</summary>
 	static GameObject Place(string name, string view)
 	{
@@ -110,7 +104,7 @@ public class SlotsTests
 
 			World.Run("click PanelSMRoom DoClickBack");
 			World.Until(() => World.Scene == "HomeScene");
-			World.Until(() => User("slotroom").slotMachine == "");
+			World.Until(() => World.User("slotroom").slotMachine == "");
 
 			EnterRoom("slotroom", "slotmachine1");
 			Place("PanelSMRoom", Room);
@@ -118,7 +112,7 @@ public class SlotsTests
 			World.Until(() => World.Scene == "GameSlotScene");
 			Assert.Equal("slotmachine12", GameData.main.gamecodeChild);
 			Assert.False(GameData.main.playDemo);
-			Assert.Equal("slotmachine1", User("slotroom").slotMachine);
+			Assert.Equal("slotmachine1", World.User("slotroom").slotMachine);
 		}
 		finally
 		{
@@ -209,18 +203,18 @@ public class SlotsTests
 			World.Run("click B1 DoClick");
 			World.Until(() => World.Text("SM2Panel/m_TxtX") == "X2");
 			Assert.Equal("200", World.Text("SM2Panel/m_TxtWin"));
-			Assert.Equal(1, User("slotbonus2").miniGame.stage);
-			Assert.Empty(User("slotbonus2").miniGame.opened);
+			Assert.Equal(1, World.User("slotbonus2").miniGame.stage);
+			Assert.Empty(World.User("slotbonus2").miniGame.opened);
 			World.Until(() => World.Active("Gate1/m_ImgGate/m_ImageOn") && World.Text("Gate0/m_TxtX") == "200");
 			World.Run("click B1 DoClick");
-			Assert.Empty(User("slotbonus2").miniGame.opened);
+			Assert.Empty(World.User("slotbonus2").miniGame.opened);
 			World.Until(() => !World.Active("m_PanelMap"));
 
 			World.Run("click B1 DoClick");
 			World.Until(() => GameData.main.GetBalance() == Server.START_BALANCE + 200);
 			Assert.Equal(new[] { "die", "win" }, new[] { Animation("B1"), Animation("B4") });
-			Assert.Equal(Server.START_BALANCE + 200, User("slotbonus2").balance);
-			Assert.Null(User("slotbonus2").miniGame);
+			Assert.Equal(Server.START_BALANCE + 200, World.User("slotbonus2").balance);
+			Assert.Null(World.User("slotbonus2").miniGame);
 			World.Until(() => won == 200);
 			Assert.Equal("idle", Animation("B1"));
 		}
@@ -248,7 +242,7 @@ public class SlotsTests
 			for (int i = 0; i < 6; i++)
 			{
 				World.Run("click P" + i + " DoClick");
-				World.Until(() => User("slotbonus3").miniGame == null || User("slotbonus3").miniGame.opened.Count == i + 1);
+				World.Until(() => World.User("slotbonus3").miniGame == null || World.User("slotbonus3").miniGame.opened.Count == i + 1);
 				World.Wait(1.6f);
 				if (i == 0)
 					Assert.Equal(new[] { "5", "key" }, new[] { World.Text("SM3Panel/m_TxtTurn"), World.host.Find("P0/m_SpineBottle").GetComponent<SpineHandler>().state.GetCurrent(1).Animation.Name });
@@ -257,7 +251,7 @@ public class SlotsTests
 			}
 			Assert.Equal(Server.START_BALANCE + 1400, GameData.main.GetBalance());
 			World.Until(() => won == 1400);
-			Assert.Equal(new[] { 1400L, 1L }, new[] { User("slotbonus3").slotHistory[0].money, User("slotbonus3").slotHistory[0].type });
+			Assert.Equal(new[] { 1400L, 1L }, new[] { World.User("slotbonus3").slotHistory[0].money, World.User("slotbonus3").slotHistory[0].type });
 		}
 		finally
 		{
@@ -344,7 +338,7 @@ public class SlotsTests
 			EnterRoom("slothist", "slotmachine3");
 			lock (World.server.gate)
 				for (int i = 0; i < 7; i++)
-					User("slothist").slotHistory.Add(new SlotWin { time = 1000 * i, gamecode = i == 6 ? "slotmachine2" : "slotmachine3", username = "slothist", bet = 100, type = 1, money = 1000000000 + i });
+					World.User("slothist").slotHistory.Add(new SlotWin { time = 1000 * i, gamecode = i == 6 ? "slotmachine2" : "slotmachine3", username = "slothist", bet = 100, type = 1, money = 1000000000 + i });
 			World.server.AddJackpotWin("slothist", "slotmachine31", 100, 7777777);
 			World.server.AddJackpotWin("slothist", "minipoker1", 100, 5555555);
 

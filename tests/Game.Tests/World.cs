@@ -57,6 +57,13 @@ public static class World
 		}
 	}
 
+	/// <summary>The server stand-in's account of the player.</summary>
+	public static Account User(string username)
+	{
+		lock (server.gate)
+			return server.users[username];
+	}
+
 	public static void Run(string line)
 	{
 		Assert.True(host.Run(line), line + "\n" + log);
