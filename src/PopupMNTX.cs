@@ -723,7 +723,7 @@ public class PopupMNTX : GameListener
                     mState = MNTX.State.Bet;
                 }
                 break;
-            // Bet accepted. betSuccess makes the next PreBet snapshot apply the balance.
+            // Bet accepted. betSuccess makes the next Bet snapshot apply the balance.
             case 246:
                 {
                     ResetBoxBet();
