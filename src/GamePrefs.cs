@@ -1,3 +1,6 @@
+using System;
+using System.Security.Cryptography;
+using System.Text;
 using UnityEngine;
 
 public class GamePrefs
@@ -51,16 +54,20 @@ public class GamePrefs
 		}
 	}
 
+	/// <summary>
+	/// Stored encrypted (AES under a key from the device id, the IV before the cipher text, in
+	/// Base64), so the preferences do not hold the password as plain text.
+	/// </summary>
 	public static string Password
 	{
 		get
 		{
-			return PlayerPrefs.GetString("key_password", "");
+			return Decrypt(PlayerPrefs.GetString("key_password", ""));
 		}
 		set
 		{
 			string value2 = (Remember ? value : "");
-			PlayerPrefs.SetString("key_password", value2);
+			PlayerPrefs.SetString("key_password", Encrypt(value2));
 		}
 	}
 
@@ -69,5 +76,43 @@ public class GamePrefs
 		isLoggedIn = false;
 		Remember = true;
 		LastLoginType = 4;
+	}
+
+	static Aes DeviceAes()
+	{
+		Aes aes = Aes.Create();
+		using (SHA256 sha = SHA256.Create())
+			aes.Key = sha.ComputeHash(Encoding.UTF8.GetBytes(SystemInfo.deviceUniqueIdentifier));
+		return aes;
+	}
+
+	static string Encrypt(string text)
+	{
+		if (string.IsNullOrEmpty(text))
+			return "";
+		using (Aes aes = DeviceAes())
+		{
+			byte[] plain = Encoding.UTF8.GetBytes(text);
+			byte[] cipher = aes.CreateEncryptor().TransformFinalBlock(plain, 0, plain.Length);
+			byte[] stored = new byte[aes.IV.Length + cipher.Length];
+			aes.IV.CopyTo(stored, 0);
+			cipher.CopyTo(stored, aes.IV.Length);
+			return Convert.ToBase64String(stored);
+		}
+	}
+
+	static string Decrypt(string stored)
+	{
+		if (string.IsNullOrEmpty(stored))
+			return "";
+		byte[] bytes = Convert.FromBase64String(stored);
+		using (Aes aes = DeviceAes())
+		{
+			byte[] iv = new byte[aes.BlockSize / 8];
+			Array.Copy(bytes, iv, iv.Length);
+			aes.IV = iv;
+			byte[] plain = aes.CreateDecryptor().TransformFinalBlock(bytes, iv.Length, bytes.Length - iv.Length);
+			return Encoding.UTF8.GetString(plain);
+		}
 	}
 }

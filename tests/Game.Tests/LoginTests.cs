@@ -17,6 +17,8 @@ public class LoginTests
 		Assert.False(World.Active("PopupLogin"));
 		Assert.Equal("alice", GamePrefs.Username);
 		Assert.Equal("secret1", GamePrefs.Password);
+		// The preferences on the device do not hold it as plain text.
+		Assert.DoesNotContain("secret1", UnityEngine.PlayerPrefs.GetString("key_password", ""));
 		lock (World.server.gate)
 			Assert.Equal("secret1", World.server.users["alice"].password);
 	}
