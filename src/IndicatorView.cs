@@ -66,6 +66,7 @@ public class IndicatorView : MonoBehaviour
                 Transform child = m_IndicatorParent.GetChild(i);
                 child.gameObject.SetActive(true);
                 child.GetComponent<IndicatorDot>().sizeDelta = sizeDelta;
+                child.GetComponent<IndicatorDot>().Blur();
                 lstIndicatorDot.Add(child);
             }
             else

@@ -57,9 +57,10 @@ public class PanelHomeEvent : MonoBehaviour
     }
 
     /// <summary>
-    /// Counts calls that brought data. Above zero shows the panel, and above one shows the tabs.
+    /// Counts the lists that brought data. Above zero shows the panel, and above one shows the tabs.
     /// </summary>
-    int countPanel;
+    int countPanel { get { return (hasEvent ? 1 : 0) + (hasTop ? 1 : 0); } }
+    bool hasEvent, hasTop;
 
     public int SetEvent(List<HomeEventData> adapter)
     {
@@ -71,7 +72,7 @@ public class PanelHomeEvent : MonoBehaviour
             return countPanel;
         }
 
-        countPanel++;
+        hasEvent = true;
         CheckAvtive();
 
         // New banners switch to the event tab.
@@ -126,7 +127,7 @@ public class PanelHomeEvent : MonoBehaviour
             return countPanel;
         }
 
-        countPanel++;
+        hasTop = true;
         CheckAvtive();
 
         // When both lists have data, the event tab stays selected.

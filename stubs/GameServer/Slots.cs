@@ -84,27 +84,39 @@ namespace GameServer
 				jackpotWins.Add(new SlotWin { time = Now(), username = username, gamecode = gamecode, bet = bet, money = money, type = 2 });
 		}
 
+		/// <summary>The home banners, sent after a log-in; under gate.</summary>
+		public CommonVectorValue HomeEvents()
+		{
+			var events = new CommonVectorValue();
+			foreach (var e in homeEvents)
+			{
+				events.lstIntValue.AddRange(new[] { e.type, e.id, e.end, e.start });
+				events.lstStringValue.AddRange(new[] { e.gamecode, "https://game-server.example/banner/" + e.id + ".png", e.url });
+			}
+			return events;
+		}
+
+		/// <summary>The home top jackpots, sent after a log-in; under gate.</summary>
+		public CommonVectorValue HomeTopJackpots()
+		{
+			// [sum of the wins, rows, then blind, money, time, vip, gender a row], name, screen name, game and avatar a row
+			var top = jackpotWins.OrderByDescending(w => w.money).Take(SLOT_PAGE).ToList();
+			var answer = new CommonVectorValue { lstIntValue = { jackpotWins.Sum(w => w.money), top.Count } };
+			foreach (var w in top)
+			{
+				var p = users.TryGetValue(w.username, out var a) ? ToProto(a) : new User { username = w.username, screenName = w.username };
+				answer.lstIntValue.AddRange(new[] { w.bet, w.money, w.time, p.god, p.gender });
+				answer.lstStringValue.AddRange(new[] { w.username, p.screenName, w.gamecode, p.imgAvatar });
+			}
+			return answer;
+		}
+
 		partial void AddSlots()
 		{
 			loggedIn += (c, user) =>
 			{
-				var events = new CommonVectorValue();
-				foreach (var e in homeEvents)
-				{
-					events.lstIntValue.AddRange(new[] { e.type, e.id, e.end, e.start });
-					events.lstStringValue.AddRange(new[] { e.gamecode, "https://game-server.example/banner/" + e.id + ".png", e.url });
-				}
-				c.Send(IService.GET_HOME_EVENT, events);
-				// [sum of the wins, rows, then blind, money, time, vip, gender a row], name, screen name, game and avatar a row
-				var top = jackpotWins.OrderByDescending(w => w.money).Take(SLOT_PAGE).ToList();
-				var answer = new CommonVectorValue { lstIntValue = { jackpotWins.Sum(w => w.money), top.Count } };
-				foreach (var w in top)
-				{
-					var p = users.TryGetValue(w.username, out var a) ? ToProto(a) : new User { username = w.username, screenName = w.username };
-					answer.lstIntValue.AddRange(new[] { w.bet, w.money, w.time, p.god, p.gender });
-					answer.lstStringValue.AddRange(new[] { w.username, p.screenName, w.gamecode, p.imgAvatar });
-				}
-				c.Send(IService.GET_HOME_TOP_JACKPOT, answer);
+				c.Send(IService.GET_HOME_EVENT, HomeEvents());
+				c.Send(IService.GET_HOME_TOP_JACKPOT, HomeTopJackpots());
 			};
 
 			// [gamecode], a guest's too: the ruler (5 pays a symbol), 5 reel strips each ended by -1, the special ruler
