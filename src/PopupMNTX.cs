@@ -413,7 +413,7 @@ public class PopupMNTX : GameListener
         }
 
         string currentAnimation = current.Animation.Name;
-        float currentSpeed = current.TimeScale;
+        float currentSpeed = m_DiaAnim.state.TimeScale;
 
         if (!currentAnimation.Equals(animationName))
         {
@@ -761,7 +761,7 @@ public class PopupMNTX : GameListener
                         mh.id = res.lstIntValue[i * rowInt];
                         mh.session = res.lstIntValue[i * rowInt + 1];
                         mh.time = res.lstIntValue[i * rowInt + 2];
-                        mh.blindMin = res.lstIntValue[i * rowInt + 2];
+                        mh.blindMin = res.lstIntValue[i * rowInt + 3];
                         mh.diffMoney = res.lstIntValue[i * rowInt + 4];
                         mh.refund = res.lstIntValue[i * rowInt + 5];
                         mh.betMoney = res.lstIntValue[i * rowInt + 6];

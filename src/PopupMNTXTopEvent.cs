@@ -141,7 +141,7 @@ public class PopupMNTXTopEvent : GameListener
 			idxTime = 0;
 			this.m_GoPrev.SetActive(false);
 		}
-		else if (idxTime >= count - 1)
+		if (idxTime >= count - 1)
 		{
 			idxTime = count - 1;
 			this.m_GoNext.SetActive(false);
@@ -179,6 +179,8 @@ public class PopupMNTXTopEvent : GameListener
 		this.lstTime = ITimer.GetTimeStampRangeInSeconds(secondsStart, secondsEnd, 86400L, true);
 		// Opens on the last day of the range.
 		this.lastIdxTime = this.lstTime.Count - 1;
+		// A new showing selects the daily tab again, even when it is still selected.
+		this.tabNow = -1;
 		this.DoTabClick(0);
 		this.DoClickTop(1);
 		Game.main.session.MNTXTopEventGuide();

@@ -91,7 +91,8 @@ public class PopupRank : GameListener
 	private void OnEnable()
 	{
 		base.transform.SetAsLastSibling();
-		// Every open requests the first page.
+		// Every open requests the first page, and its reply is drawn.
+		this.pageNow = -1;
 		Game.main.session.GetRank(0, "");
 	}
 }

@@ -161,6 +161,11 @@ public class PopupSMSelectPayLine : MonoBehaviour
             ButtonOnOff script = one.GetComponent<ButtonOnOff>();
             script.SetOnClickCallback(delegate (string id)
             {
+                if (!CheckCanChange())
+                {
+                    return;
+                }
+
                 script.Turn(!script.CheckOn());
                 OnValueChanged();
             });

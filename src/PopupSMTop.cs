@@ -239,7 +239,9 @@ public class PopupSMTop : GameListener
             case 3563:
             {
                 CommonVectorValue proto = ISocket.Parse<CommonVectorValue>(data);
-                SetProto(proto);
+                // A reply for the tab no longer shown is dropped; that tab asks again when opened.
+                if ((serviceId == 3563 ? TOP_JACKPOT : TOP_BIGWIN) == topNow)
+                    SetProto(proto);
                 break;
             }
         }

@@ -127,6 +127,9 @@ public class Club33Tests
 		World.Run("click PopupMNSMClub33SelectPayLine DoClickAll");
 		Assert.Equal("You cannot change your pay line while playing", World.Text("Toast/m_TxtContent"));
 		Assert.Equal("10 LINES", World.Text("PopupMNSMClub33/m_TxtLine"));
+		World.Run("click Select1 DoClick");
+		Assert.Equal("10 LINES", World.Text("PopupMNSMClub33/m_TxtLine"));
+		Assert.False(On("Select1"));
 		// Even ids are lines 1, 3, ..., 19: of the winning 1, 12 and 13, line 12 is not played.
 		SlotWin spin = World.User("c33lines").club33History[0];
 		Assert.Equal(new long[] { 100, 10, 2, 0, 5200 }, new[] { spin.bet, spin.line, spin.lineWin, spin.type, spin.money });

@@ -125,6 +125,8 @@ public class DiceTests : IDisposable
 		DicePoint dp = last.point;
 		World.Until(() => World.Text("PopupMNTX/m_TxtPoint") == "" + dp.total && World.Active("PopupMNTX/m_GoBoxPoint"));
 		Assert.Equal("dice_" + dp.p2, Sprite("PopupMNTX/Dice2"));
+		// The shake's faster spin is back to normal speed.
+		Assert.Equal(1f, World.host.Find("PopupMNTX/m_DiaAnim").GetComponent<SpineHandler>().state.TimeScale);
 		lock (server.gate)
 			AssertDots(server.diceRounds.Count, last);
 		long win = last.Side() == 1 ? 2000 : 10000;
@@ -311,6 +313,10 @@ public class DiceTests : IDisposable
 		Assert.Equal(ITimer.FormatTimeStampToLocalTime(today - 86400, "dd/MM/yyy"), World.Text("PopupMNTXTopEvent/m_TxtDate"));
 		Assert.True(World.Active("PopupMNTXTopEvent/m_GoNext"));
 		World.Until(() => Column("PopupMNTXTopEvent/m_Pool", "m_TxtAccount").Count == 0);
+		// Shown again on the daily tab: its last day is asked for again.
+		World.Run("click PopupMNTX DoClickTopEvent");
+		Assert.Equal(ITimer.FormatTimeStampToLocalTime(today, "dd/MM/yyy"), World.Text("PopupMNTXTopEvent/m_TxtDate"));
+		World.Until(() => Column("PopupMNTXTopEvent/m_Pool", "m_TxtAccount").Contains("dice7"));
 		World.Run("click TabGlobal DoClick");
 		Assert.False(World.Active("PopupMNTXTopEvent/m_GoBoxPage"));
 		World.Until(() => Column("PopupMNTXTopEvent/m_Pool", "m_TxtAccount").Contains("dice7"));

@@ -133,5 +133,12 @@ public class MailTests
 
 		World.Run("click PopupRank DoClickPrev");
 		World.Until(() => World.Text("PopupRank/m_TxtPage") == "1");
+
+		// Closed on the first page and opened again: the fresh first page is drawn.
+		World.Guest();
+		lock (World.server.gate)
+			World.server.users["m6rich0"].balance += 1;
+		World.Run("call PopupRank.Show");
+		World.Until(() => Text(Cells("PopupRank")[0], "m_TxtMoney") == "1,000,000,000,001");
 	}
 }

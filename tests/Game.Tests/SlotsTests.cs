@@ -166,6 +166,14 @@ public class SlotsTests
 			Assert.True(Focused(1) && !Focused(0));
 			World.Wait(10.5f);
 			Assert.True(Focused(0));
+			// The banners again while the second is focused: only the first dot is on.
+			World.Wait(10.5f);
+			Assert.True(Focused(1));
+			lock (World.server.gate)
+				World.server.Push("slothome", IService.GET_HOME_EVENT, World.server.HomeEvents());
+			World.Until(() => Focused(0));
+			Assert.False(Focused(1));
+			Assert.True(World.Active("m_GoTabs") && World.Active("m_GoEvent"));
 			World.Until(() => World.Text("m_ArrayJackpot1/m_TxtMoney") != "", 60);
 			AssertJackpot("m_ArrayJackpot1", "slotmachine13");
 
@@ -180,6 +188,41 @@ public class SlotsTests
 		finally
 		{
 			World.server.disabledGames.Clear();
+			GoHome();
+		}
+	}
+
+	[Fact]
+	public void HomePanelCountsEachListOnceWhenItComesAgain()
+	{
+		World.Guest();
+		lock (World.server.gate)
+			World.server.jackpotWins.Clear();
+		try
+		{
+			// The banners twice and never a top jackpot: no tabs, the panel one line in.
+			Place("PanelHomeGame", Home);
+			World.Login("slothome2", "secret1");
+			World.Until(() => GamePrefs.isLoggedIn && World.Active("m_GoEvent"));
+			lock (World.server.gate)
+				World.server.Push("slothome2", IService.GET_HOME_EVENT, World.server.HomeEvents());
+			World.Wait(1);
+			Assert.False(World.Active("m_GoTabs"));
+			Assert.Equal(new Vector2(-20, 0), World.host.Find("PanelHomeGame/m_Rect").GetComponent<RectTransform>().anchoredPosition);
+
+			// The top jackpots twice and never a banner: the top list stays shown, with no tabs.
+			Object.Destroy(World.host.Find("PanelHomeGame"));
+			Place("PanelHomeGame", Home);
+			World.server.AddJackpotWin("slothome2", "slotmachine12", 1000, 9000000);
+			lock (World.server.gate)
+				for (int i = 0; i < 2; i++)
+					World.server.Push("slothome2", IService.GET_HOME_TOP_JACKPOT, World.server.HomeTopJackpots());
+			World.Until(() => World.Active("CellHomeTopJackpot(Clone)"));
+			World.Wait(1);
+			Assert.True(World.Active("m_GoTop") && !World.Active("m_GoEvent") && !World.Active("m_GoTabs"));
+		}
+		finally
+		{
 			GoHome();
 		}
 	}
@@ -362,6 +405,12 @@ public class SlotsTests
 			Assert.Equal(new[] { "TOP BIGWIN", "Slot 2", "1,000,000,006" }, new[] { World.Text("PopupSMTop/m_TxtTitle"),
 				World.Text("CellSMTopBigwin(Clone)/m_TxtRoom"), World.Text("CellSMTopBigwin(Clone)/m_TxtMoney") });
 			Assert.False(World.Active("CellSMTopJackpot(Clone)"));
+			// A big-win page asked for, then the jackpot tab: its reply leaves the jackpots as they are.
+			World.Run("click PopupSMTop DoClickPrev");
+			World.Run("click TabJackpot DoClick");
+			World.Wait(1);
+			Assert.Equal("7,777,777", World.Text("CellSMTopJackpot(Clone)/m_TxtMoney"));
+			Assert.Equal(1, World.host.Find("m_PoolJackpot/m_ScrollRect/m_Content").transform.childCount);
 			World.Run("click PopupSMTop DoRecycle");
 		}
 		finally
