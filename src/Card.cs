@@ -166,7 +166,7 @@ public class Card : MonoBehaviour
         {
             SetCardId(toId);
             // Restores to the X scale read before the flip started.
-            m_Rect.DOScale(scaleX, duration * 0.5f).OnComplete(() =>
+            m_Rect.DOScaleX(scaleX, duration * 0.5f).OnComplete(() =>
             {
                 onFlip = false;
                 if (callback != null) callback();

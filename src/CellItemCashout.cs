@@ -27,6 +27,8 @@ public class CellItemCashout : MonoBehaviour
     public void SetData(ItemCashout data)
     {
         this.data = data;
+        // Stops an earlier download so a reused cell cannot show another item's image.
+        StopAllCoroutines();
         m_TxtItemName.text = data.name;
         m_TxtCoin.text = Util.FormatKoinK(data.coin);
         // With no image URL, the image keeps whatever sprite it already had.
@@ -41,9 +43,7 @@ public class CellItemCashout : MonoBehaviour
             }
             else
             {
-                // Stops an earlier download so a reused cell cannot show another item's image. The
-                // result is cached on the data.
-                StopAllCoroutines();
+                // The result is cached on the data.
                 StartCoroutine(Util.LoadTexture2DFromUrl(data.imageUrl, (tex) =>
                 {
                     if (tex == null)

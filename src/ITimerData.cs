@@ -59,6 +59,6 @@ public struct ITimerData {
         return false;
     }
     public override int GetHashCode() {
-        return time.GetHashCode() ^ lastTicks.GetHashCode();
+        return time.GetHashCode();
     }
 }

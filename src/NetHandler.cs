@@ -705,7 +705,7 @@ public class NetHandler : MonoBehaviour {
         CheckReconnect(deltaTime);
 
         // Queues drain in order: net, then web, then socket. Items added while draining are
-        // handled in the same frame.
+        // handled in the same frame; socket messages after one that loads a scene wait for it.
         while (lstQueueNetData.Count > 0)
         {
             try
@@ -737,7 +737,7 @@ public class NetHandler : MonoBehaviour {
             lstQueueHttpResponseData.RemoveAt(0);
         }
 
-        while (lstQueueSocketData.Count > 0)
+        while (!isChangeScene && lstQueueSocketData.Count > 0)
         {
             try
             {

@@ -64,12 +64,12 @@ public class PopupMNPoker : GameListener {
     /// </summary>
     public void DoClickAutoSpin() {
         bool turnOn = !onAuto;
+        // Set before the pull, so a pull that fails turns it off again.
+        SetAutoPlay(turnOn);
         if (!turnOn)
             SetQuickPlay(false);
         else
             PullHandle();
-
-        SetAutoPlay(turnOn);
     }
 
     /// <summary>
@@ -78,12 +78,11 @@ public class PopupMNPoker : GameListener {
     public void DoClickQuickSpin() {
         bool turnOn = !onQuick;
 
+        SetQuickPlay(turnOn);
         if (turnOn) {
             SetAutoPlay(true);
             PullHandle();
         }
-
-        SetQuickPlay(turnOn);
     }
 
     /// <summary>

@@ -61,24 +61,24 @@ public class PopupMNSMClub33 : GameListener
     {
         // Turning auto off also turns quick off, since quick mode runs on auto.
         var auto = !onAuto;
+        // Set before the pull, so a pull that fails turns it off again.
+        SetAutoPlay(auto);
         if (!auto)
             SetQuickPlay(false);
         else
             PullHandle();
-        SetAutoPlay(auto);
     }
 
     public void DoClickQuickSpin()
     {
         var quick = !onQuick;
         // Turning quick on also enables auto. Turning it off leaves auto as it is.
+        SetQuickPlay(quick);
         if (quick)
         {
             SetAutoPlay(true);
             PullHandle();
         }
-
-        SetQuickPlay(quick);
     }
 
     public void DoClickSelectLine()

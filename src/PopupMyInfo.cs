@@ -60,6 +60,7 @@ public class PopupMyInfo : GameListener
 			string fileName = username + text;
 			text = text.ToLowerInvariant();
 			byte[] data = (text.Equals(".jpg") || text.Equals(".jpeg")) ? texture2D.EncodeToJPG() : texture2D.EncodeToPNG();
+			Destroy(texture2D);
 			WWWForm wWWForm = new WWWForm();
 			wWWForm.AddBinaryData("fileUpload", data, fileName);
 			wWWForm.AddField("username", username);

@@ -46,6 +46,8 @@ public class PopupSMAward : MonoBehaviour {
     }
 
     public void SetAwardBigwin(string title, long money, float timeToLive = 3) {
+        // A repeat cancels the earlier award's pending fade.
+        StopAllCoroutines();
         gameObject.SetActive( true );
         m_BoxBigwinAward.SetActive( true );
         m_TxtBigwinTitle.text = title;
@@ -72,6 +74,8 @@ public class PopupSMAward : MonoBehaviour {
         SoundHandler.main.PlaySFX( "jackpot", false );
     }
     public void SetAwardMoney(string title, long money, float timeToLive = 3) {
+        // A repeat cancels the earlier award's pending fade.
+        StopAllCoroutines();
         gameObject.SetActive( true );
         m_BoxMoneyAward.SetActive( true );
         m_TxtMoneyTitle.text = title;

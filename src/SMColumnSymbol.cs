@@ -264,7 +264,7 @@ public class SMColumnSymbol : MonoBehaviour {
 					// at yTop, out of view.
 					int indexbefore1 = (colResult.indexBefore - 1) >= 0 ? (colResult.indexBefore - 1) : (matrix.Count - 1);
 					symbol.SetData (matrix [indexbefore1], indexbefore1);
-					this.indexPool = (indexbefore1 - 1) >= 0 ? (indexbefore1 - 1) : (matrix.Count - 1);
+					this.indexPool = indexbefore1;
 				}
 				PlayTweenStop (symbol, yTo, 50f);
 			}

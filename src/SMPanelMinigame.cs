@@ -95,7 +95,7 @@ public class SMPanelMinigame : GameListener
 
         ResetTimeAuto(-1, 10);
 
-        if(m_TxtAuto != null)
+        if(m_TxtX != null)
         {
             this.m_TxtX.text = "X"+xx;
         }

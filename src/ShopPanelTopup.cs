@@ -15,7 +15,7 @@ public class ShopPanelTopup : ShopPanel
             {
                 // only iap
                 if (!item.id.Equals(ShopConfig.TypeBox.Iap.ToString()))
-                    break;
+                    continue;
 
                 lstId.Add(item.id);
             }
