@@ -90,6 +90,8 @@ public class Club33Tests
 			World.Wait(2);
 			Assert.Equal(100, config.GetBet("minislot331").money);
 			World.Run("click PopupMNSMClub33 DoDestroy");
+			// Gone at the frame's end, as in Unity; a reply before it would be ignored.
+			World.Until(() => !World.Active("PopupMNSMClub33"));
 			World.Run("click MinigamePort DoClickMNSMClub33");
 			World.Until(() => World.Text("minislot331/m_TextUI") == "200");
 			Assert.Equal(200, config.GetBet("minislot331").money);

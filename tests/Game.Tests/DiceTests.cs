@@ -174,6 +174,7 @@ public class DiceTests : IDisposable
 
 		// Opening again shows my bet from the first snapshot.
 		World.Run("click PopupMNTX DoDestroy");
+		World.Until(() => !World.Active("PopupMNTX"));
 		World.Run("click MinigamePort DoCLickMNTX");
 		World.Until(() => World.Text("m_BoxBetLow/m_TxtBetMine") == "12,000");
 	}
@@ -232,6 +233,7 @@ public class DiceTests : IDisposable
 			Assert.Equal(count, server.diceChat.Count);
 
 		World.Run("click PopupMNTX DoDestroy");
+		World.Until(() => !World.Active("PopupMNTX"));
 		World.Run("click MinigamePort DoCLickMNTX");
 		World.Until(() => World.Active("PopupMNTX") && LastChat().Contains("Good luck all"));
 	}
