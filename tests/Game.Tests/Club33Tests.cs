@@ -234,6 +234,8 @@ public class Club33Tests
 	public void AutoSpinsUntilSwitchedOffAndQuickUntilBalanceRunsOut()
 	{
 		Open("c33auto");
+		// No spin pays, so no award holds the next one.
+		Stack(Nothing, Nothing, Nothing);
 		World.Run("click PopupMNSMClub33 DoClickAutoSpin");
 		Assert.True(On("m_BtnAuto"));
 		World.Until(() => Spins("c33auto") >= 2, 20);
@@ -245,7 +247,10 @@ public class Club33Tests
 		Assert.Equal(spins, Spins("c33auto"));
 
 		lock (World.server.gate)
+		{
+			World.server.club33Stops.Clear();
 			World.User("c33auto").balance = 4500;
+		}
 		World.server.Push("c33auto", IService.UPDATE_BALANCE, new bem.proto.CommonVectorValue { lstIntValue = { 4500 } });
 		World.Until(() => GameData.main.GetBalance() == 4500);
 		Stack(Nothing, Nothing);
