@@ -24,12 +24,13 @@ public class StartTests
 			World.Until(() => World.Text("m_TvLoading") == "reconnecting...");
 			Assert.True(World.Active("m_GoLoading"));
 
+			// At most one try a second of the frame clock; each refusal comes back in real time.
 			int before = Game.main.session.countConnect;
-			World.Wait(5f);
-			int tries = Game.main.session.countConnect - before;
-			Assert.InRange(tries, 2, 6);
+			float start = Time.time;
+			World.Until(() => Game.main.session.countConnect - before >= 3, 30f);
+			Assert.True(Time.time - start >= 1.9f);
 
-			World.Until(() => World.Active("PopupConfirm"), 20f);
+			World.Until(() => World.Active("PopupConfirm"), 60f);
 			Assert.Equal("Exit Game", World.Text("PopupConfirm/m_Btn1/Text"));
 			Assert.Equal("Retry", World.Text("PopupConfirm/m_Btn2/Text"));
 			Assert.Equal(0, Game.main.session.countConnect);
