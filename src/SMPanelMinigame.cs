@@ -120,7 +120,7 @@ public class SMPanelMinigame : GameListener
         {
             return true;
         }
-        if(serviceId == 10016)
+        if(serviceId == IService.SM_MINIGAME_RESULT)
         {
             // Setting timeAuto to zero stops the countdown in Update.
             timeAuto = 0;

@@ -52,7 +52,7 @@ public class ShopConfig
         {
             switch (a.service)
             {
-                case 20003:
+                case IService.SHOP_SMS_CONFIG:
                     {
                         CommonVectorValue cv = ISocket.Parse<CommonVectorValue>(a.data);
                         // Int 0 is a header, and rows of 3 ints start at index 1 with 2 strings
@@ -75,13 +75,13 @@ public class ShopConfig
                         }
                     }
                     break;
-                case 20005:
+                case IService.SHOP_CARD_CONFIG:
                     {
                         CommonVectorValue cv = ISocket.Parse<CommonVectorValue>(a.data);
                         ParseCardTopup(cv);
                     }
                     break;
-                case 20007:
+                case IService.SHOP_CASHOUT_CONFIG:
                     {
                         // cash out issuer + card
                         LstCommonVectorValue lstcv = ISocket.Parse<LstCommonVectorValue>(a.data);
@@ -89,7 +89,7 @@ public class ShopConfig
                         if (lstcv.lstCommonVector.Count >= 2)
                         {
                             CommonVectorValue cvIssuer = lstcv.lstCommonVector[0];
-                            CommonVectorValue cvCard = lstcv.lstCommonVector[1];
+                            CommonVectorValue cvItem = lstcv.lstCommonVector[1];
 
                             // issuer + card
                             {
@@ -126,14 +126,14 @@ public class ShopConfig
                                 int lineS = 2;
                                 // Each item uses 2 ints (key, coin) and 2 strings (name, image
                                 // URL).
-                                int numLine = cvCard.lstIntValue.Count / lineV;
+                                int numLine = cvItem.lstIntValue.Count / lineV;
                                 for (int i = 0; i < numLine; i++)
                                 {
                                     ItemCashout item = new ItemCashout();
-                                    item.name = cvCard.lstStringValue[i * lineS];
-                                    item.imageUrl = cvCard.lstStringValue[i * lineS + 1];
-                                    item.key = cvCard.lstIntValue[i * lineV];
-                                    item.coin = cvCard.lstIntValue[i * lineV + 1];
+                                    item.name = cvItem.lstStringValue[i * lineS];
+                                    item.imageUrl = cvItem.lstStringValue[i * lineS + 1];
+                                    item.key = cvItem.lstIntValue[i * lineV];
+                                    item.coin = cvItem.lstIntValue[i * lineV + 1];
                                     lstItemCashout.Add(item);
                                 }
                             }

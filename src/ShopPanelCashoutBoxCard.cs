@@ -39,7 +39,7 @@ public class ShopPanelCashoutBoxCard : ShopPanelBox
         PopupConfirm.Show("Buy " + tcFocus.issuer.name + " : " + Util.FormatKoinK(tcFocus.value) + "\nfor " + Util.FormatKoinK(tcFocus.coin) + " coins", "Transaction", "Buy", "Cancel", "", delegate (GameObject go)
 		{
 			Game.main.session.CashoutCard(tcFocus.issuer.code, tcFocus.value);
-			Game.main.QueueNetData(4, "PopupShop");
+			Game.main.QueueNetData(NetData.CLOSE_POPUP, "PopupShop");
 		});
     }
 
@@ -52,11 +52,11 @@ public class ShopPanelCashoutBoxCard : ShopPanelBox
         string type = indexCardType >= 0 ? m_SelectCardType.options[indexCardType].text : "";
         if (GameData.main.shopConfig.dictCardCashout.ContainsKey(type))
         {
-            List<TelecomCard> dataTopupCard = GameData.main.shopConfig.dictCardCashout[type];
-            m_PoolRate.SetAdapter(dataTopupCard);
+            List<TelecomCard> dataCashoutCard = GameData.main.shopConfig.dictCardCashout[type];
+            m_PoolRate.SetAdapter(dataCashoutCard);
 
             List<string> lstValue = new List<string>();
-            foreach (TelecomCard item in dataTopupCard)
+            foreach (TelecomCard item in dataCashoutCard)
             {
                 lstValue.Add(Util.FormatKoinK(item.value));
             }

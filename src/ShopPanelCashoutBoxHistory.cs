@@ -28,7 +28,7 @@ public class ShopPanelCashoutBoxHistory : ShopPanelBox
             return true;
 
         // CASHOUT HISTORY
-        if (serviceId == 3022)
+        if (serviceId == IService.CASHOUT_HISTORY)
         {
             CommonVectorValue res = ISocket.Parse<CommonVectorValue>(data);
 
@@ -47,16 +47,16 @@ public class ShopPanelCashoutBoxHistory : ShopPanelBox
 
             for (int i = 0; i < sizeList; i++)
             {
-                ShopCashoutHistoryData data2 = new ShopCashoutHistoryData();
-                data2.type = (int)res.lstIntValue[i * lenFullKey + 0];
-                data2.value = res.lstIntValue[i * lenFullKey + 1];
-                data2.status = (int)res.lstIntValue[i * lenFullKey + 2];
-                data2.time = res.lstIntValue[i * lenFullKey + 3];
+                ShopCashoutHistoryData history = new ShopCashoutHistoryData();
+                history.type = (int)res.lstIntValue[i * lenFullKey + 0];
+                history.value = res.lstIntValue[i * lenFullKey + 1];
+                history.status = (int)res.lstIntValue[i * lenFullKey + 2];
+                history.time = res.lstIntValue[i * lenFullKey + 3];
 
-                data2.transactionId = res.lstStringValue[i * lenFullValue + 0];
-                data2.content = res.lstStringValue[i * lenFullValue + 1];
+                history.transactionId = res.lstStringValue[i * lenFullValue + 0];
+                history.content = res.lstStringValue[i * lenFullValue + 1];
                 
-                adapter.Add(data2);
+                adapter.Add(history);
             }
 
             // update pool

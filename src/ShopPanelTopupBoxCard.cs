@@ -24,7 +24,7 @@ public class ShopPanelTopupBoxCard : ShopPanelBox
     public void DoClickTopup()
 	{
 		// Trimmed first, so whitespace-only input counts as empty.
-		var cardCod = m_InputCardCode.text.Trim();
+		var cardCode = m_InputCardCode.text.Trim();
 		var cardSerial = m_InputCardSerial.text.Trim();
 		if (indexCardType < 0)
 		{
@@ -36,7 +36,7 @@ public class ShopPanelTopupBoxCard : ShopPanelBox
 			Toast.Show("Select a Card Value");
 			return;
 		}
-		if (string.IsNullOrEmpty(cardCod))
+		if (string.IsNullOrEmpty(cardCode))
 		{
 			Toast.Show("Provide a Card Code");
 			return;
@@ -52,12 +52,12 @@ public class ShopPanelTopupBoxCard : ShopPanelBox
 		// indexCardType indexes lstTelecomIssuer and indexCardValue indexes lstCardTopup, matching
 		// the option order built in Awake.
 		var cardValue = GameData.main.shopConfig.lstCardTopup[indexCardValue].value.ToString();
-		Game.main.session.TopupWithCard(cardType, cardCod, cardSerial, cardValue);
+		Game.main.session.TopupWithCard(cardType, cardCode, cardSerial, cardValue);
 
 		// reset
 		DoReset();
 
-		Game.main.QueueNetData(4, "PopupShop");
+		Game.main.QueueNetData(NetData.CLOSE_POPUP, "PopupShop");
 	}
 
 	protected override void DoReset()
@@ -99,12 +99,12 @@ public class ShopPanelTopupBoxCard : ShopPanelBox
 		}
 		m_SelectCardType.AddOptions(options);
 
-		List<string> options2 = new List<string>();
+		List<string> valueOptions = new List<string>();
 		foreach (TelecomCard item in GameData.main.shopConfig.lstCardTopup)
 		{
-			options2.Add(Util.FormatKoinK(item.value));
+			valueOptions.Add(Util.FormatKoinK(item.value));
 		}
-		m_SelectCardValue.AddOptions(options2);
+		m_SelectCardValue.AddOptions(valueOptions);
 
 		// The rate table lists every top-up card, whatever type is selected.
 		m_PoolRate.SetAdapter(GameData.main.shopConfig.lstCardTopup);

@@ -6,13 +6,13 @@ public class ShopPanelTopupBoxGiftcode : ShopPanelBox {
     [SerializeField] InputField m_InputGiftcode;
 
     public void DoSend() {
-        string s = m_InputGiftcode.text;
+        string giftcode = m_InputGiftcode.text;
         // A null or empty code never reaches the server.
-        if (string.IsNullOrEmpty(s)) {
+        if (string.IsNullOrEmpty(giftcode)) {
             Toast.Show("Provide a Giftcode", 2.0f);
             return;
         }
-        Game.main.session.GetGiftcode(s);
+        Game.main.session.GetGiftcode(giftcode);
         // Clears the box right after sending, before any reply arrives.
         DoReset();
     }

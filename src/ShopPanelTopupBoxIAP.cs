@@ -13,15 +13,15 @@ public class ShopPanelTopupBoxIAP : ShopPanelBox
     {
         base.DoReset();
 
-        List<UnityEngine.Purchasing.Product> lst = new List<UnityEngine.Purchasing.Product>();
+        List<UnityEngine.Purchasing.Product> lstProduct = new List<UnityEngine.Purchasing.Product>();
         // storeController is dereferenced here, so IAP must be initialized before this box resets.
         // Unavailable products are left out.
         foreach (UnityEngine.Purchasing.Product item in Game.main.IAP.storeController.products.all)
         {
             if (item.availableToPurchase)
-                lst.Add(item);
+                lstProduct.Add(item);
         }
-        m_Pool.SetAdapter(lst);
+        m_Pool.SetAdapter(lstProduct);
     }
 
     protected override void Awake()

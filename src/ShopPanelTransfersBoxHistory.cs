@@ -21,7 +21,7 @@ public class ShopPanelTransfersBoxHistory : ShopPanelBox
         if (base.ProcessSocketData(serviceId, data))
             return true;
 
-        if (serviceId == 3517)
+        if (serviceId == IService.TRANSFER_HISTORY)
         {
             ListMessageResponse message = ISocket.Parse<ListMessageResponse>(data);
             List<ShopTransferHistoryData> lstHistory = new List<ShopTransferHistoryData>();

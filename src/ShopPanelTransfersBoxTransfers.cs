@@ -42,7 +42,7 @@ public class ShopPanelTransfersBoxTransfers : ShopPanelBox
     {
         // validate
         string strAccount = m_InputAccountId.text.Trim();
-        string strAccount2 = m_InputAccountIdRe.text.Trim();
+        string strAccountRe = m_InputAccountIdRe.text.Trim();
         string strMsg = m_InputMsg.text.Trim();
 
         // account validate
@@ -54,7 +54,7 @@ public class ShopPanelTransfersBoxTransfers : ShopPanelBox
             return;
         }
         // Compared as trimmed text, so "012" and "12" do not match although both parse to 12.
-        if (!strAccount.Equals(strAccount2))
+        if (!strAccount.Equals(strAccountRe))
         {
             Toast.Show("The provided Account IDs do not match");
             return;
@@ -94,7 +94,7 @@ public class ShopPanelTransfersBoxTransfers : ShopPanelBox
             return true;
 
         // TRANSFER SEARCH
-        if (serviceId == 3519)
+        if (serviceId == IService.GET_LIST_USER)
         {
             ListUserResponse users = ISocket.Parse<ListUserResponse>(data);
             // An empty result clears the shown account. A hit fills both ID fields, so the match
@@ -135,9 +135,9 @@ public class ShopPanelTransfersBoxTransfers : ShopPanelBox
         // Read once here, so a later config change shows only after the box is created again.
         long rate = GameData.main.moreConfig.transactionRate;
         // With rate 95 this is 5, the value shown as the fee.
-        long receive = 100 - rate;
+        long fee = 100 - rate;
 
-        m_TxtFee.text = "Transaction Fee: " + UIText.StringColor(receive + "%", "#ff0");
+        m_TxtFee.text = "Transaction Fee: " + UIText.StringColor(fee + "%", "#ff0");
 
         // handle callback
         m_InputCoinAmount.onValueChanged.AddListener(delegate (string value)

@@ -29,13 +29,13 @@ public class SMConfigData
     {
 		lstSMRulerData.Clear();
 
-		int numRuler = 5;
+		int rulerSize = 5;
 
-		int count = proto.lstIntValue.Count / numRuler;	
+		int count = proto.lstIntValue.Count / rulerSize;	
 
 		for (int i = 0 ; i < count; i++)
 		{
-			SMRulerData data = new SMRulerData(i, proto.lstIntValue[i * numRuler], proto.lstIntValue[i * numRuler + 1], proto.lstIntValue[i *numRuler + 2], proto.lstIntValue[i * numRuler + 3], proto.lstIntValue[i * numRuler + 4]);
+			SMRulerData data = new SMRulerData(i, proto.lstIntValue[i * rulerSize], proto.lstIntValue[i * rulerSize + 1], proto.lstIntValue[i *rulerSize + 2], proto.lstIntValue[i * rulerSize + 3], proto.lstIntValue[i * rulerSize + 4]);
 			lstSMRulerData.Add(data);
 		}
     }
@@ -85,7 +85,7 @@ public class SMConfigData
 
 		turnInMinigame = (int) proto.lstIntValue[count - 2];
 
-		int numRuler = 5, sizeList = (count - 3) / numRuler;
+		int rulerSize = 5, sizeList = (count - 3) / rulerSize;
 
 		lstSpecialSMRulerData.Clear();
 
@@ -104,7 +104,7 @@ public class SMConfigData
 				index = GameSlotScene.GetSymbolBonusId(string.Empty);
 			}
 
-			SMRulerData data = new SMRulerData(index, proto.lstIntValue[1 + i * numRuler], proto.lstIntValue[1 + i * numRuler + 1], proto.lstIntValue[1 + i *numRuler + 2], proto.lstIntValue[1 + i * numRuler + 3], proto.lstIntValue[1 + i * numRuler + 4]);
+			SMRulerData data = new SMRulerData(index, proto.lstIntValue[1 + i * rulerSize], proto.lstIntValue[1 + i * rulerSize + 1], proto.lstIntValue[1 + i *rulerSize + 2], proto.lstIntValue[1 + i * rulerSize + 3], proto.lstIntValue[1 + i * rulerSize + 4]);
 			lstSpecialSMRulerData.Add(data);
 
 		}

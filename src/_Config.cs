@@ -69,14 +69,13 @@ public class Config
 		// order.
 		lstServer.Clear();
 
-		foreach (JSONNode son in jsonArr)
+		foreach (JSONNode jsonServer in jsonArr)
 		{
-			var jsobObj = son;
-			string resource = jsobObj["resource"].Value;
-			int id = jsobObj["id"].AsInt;
+			string resource = jsonServer["resource"].Value;
+			int id = jsonServer["id"].AsInt;
 			// "domain" must be "host@port", as in "host@443", which gives host "host" and port
 			// 443. Empty parts are dropped before indexing.
-			string[] domain = jsobObj["domain"].Value.Split(new string[] { "@" }, System.StringSplitOptions.RemoveEmptyEntries);
+			string[] domain = jsonServer["domain"].Value.Split(new string[] { "@" }, System.StringSplitOptions.RemoveEmptyEntries);
 			int port = -1;
 			// If parsing fails, TryParse writes 0 to port, so -1 does not survive.
 			int.TryParse(domain[1], out port);
