@@ -128,15 +128,15 @@ public class MinigamePort : MonoBehaviour
             return;
         }
         string assetName = "MinigamePort";
-        var canvasRect = Game.main.canvasManager.transformPopup;
-        var tf = canvasRect.Find(assetName);
+        var canvas = Game.main.canvasManager.transformPopup;
+        var tf = canvas.Find(assetName);
         if (tf == null)
         {
-            var scene = Util.LoadPrefabWithParent("Prefabs/Home/" + assetName, canvasRect);
+            var go = Util.LoadPrefabWithParent("Prefabs/Home/" + assetName, canvas);
             // The name is set so that Find reuses this instance on the next call instead of
             // loading another.
-            scene.name = assetName;
-            tf = scene.transform;
+            go.name = assetName;
+            tf = go.transform;
 
         }
         tf.GetComponent<MinigamePort>().InitData();

@@ -16,10 +16,10 @@ public class MoreConfig
     {
         for(int i=0;i<lst.Count;i++)
         {
-            long num = lst[i];
-            if (i == 0) isCashoutOn = num != 0;
-            if (i == 1) transactionRate = num;
-            if (i == 2) isTransfersOn = num != 0;
+            long value = lst[i];
+            if (i == 0) isCashoutOn = value != 0;
+            if (i == 1) transactionRate = value;
+            if (i == 2) isTransfersOn = value != 0;
         }
     }
 }

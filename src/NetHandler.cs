@@ -199,7 +199,7 @@ public class NetHandler : MonoBehaviour {
 
         // For id 3 the message is always toasted, but listeners get the response only when status
         // is 1.
-        if (id == 3)
+        if (id == HttpResponseData.UPLOAD_AVATAR)
         {
             JSONNode jsonData = JSON.Parse(data);
             int status = jsonData["status"].AsInt;
@@ -239,8 +239,8 @@ public class NetHandler : MonoBehaviour {
 
         switch (serviceId)
         {
-            case 1:
-            case 3007:
+            case IService.LOGIN:
+            case IService.GET_RESUME_INFO:
                 {
                     bem.proto.LoginResponse m = ISocket.Parse<bem.proto.LoginResponse>(data);
                     // A seed request triggers another auth round. Login data and listeners are
@@ -263,14 +263,14 @@ public class NetHandler : MonoBehaviour {
                     break;
                 }
 
-            case 23:
+            case IService.UPDATE_NOTIFY:
                 {
                     bem.proto.CommonVectorValue m = ISocket.Parse<bem.proto.CommonVectorValue>(data);
                     GameData.main.unreadMsg = (int)m.lstIntValue[0];
                     break;
                 }
 
-            case 25:
+            case IService.UPDATE_BALANCE:
                 {
                     bem.proto.CommonVectorValue vector = ISocket.Parse<bem.proto.CommonVectorValue>(data);
                     long balance = vector.lstIntValue[0];
@@ -279,7 +279,7 @@ public class NetHandler : MonoBehaviour {
                     break;
                 }
 
-            case 38:
+            case IService.TOPUP_WITH_CARD:
                 {
                     bem.proto.CommonVectorValue vector = ISocket.Parse<bem.proto.CommonVectorValue>(data);
                     long balance = vector.lstIntValue[0];
@@ -292,7 +292,7 @@ public class NetHandler : MonoBehaviour {
                     break;
                 }
 
-            case 64000:
+            case IService.ERROR:
                 {
                     bem.proto.CommonString m = ISocket.Parse<bem.proto.CommonString>(data);
                     if (!string.IsNullOrEmpty(m.value))
@@ -302,7 +302,7 @@ public class NetHandler : MonoBehaviour {
                     break;
                 }
 
-            case 63995:
+            case IService.MSG_SLIDER:
                 {
                     bem.proto.CommonString m = ISocket.Parse<bem.proto.CommonString>(data);
                     if (!string.IsNullOrEmpty(m.value))
@@ -312,7 +312,7 @@ public class NetHandler : MonoBehaviour {
                     break;
                 }
 
-            case 3561:
+            case IService.GET_BOOM_EVENT:
                 {
                     bem.proto.CommonVectorValue vector = ISocket.Parse<bem.proto.CommonVectorValue>(data);
                     // Strings hold one game code each; ints hold pairs. For code i, money is at 2i
@@ -339,10 +339,10 @@ public class NetHandler : MonoBehaviour {
                     break;
                 }
 
-            case 3560:
+            case IService.GET_BOOM_AWARD:
                 {
                     bem.proto.CommonVectorValue vector = ISocket.Parse<bem.proto.CommonVectorValue>(data);
-                    JackpotAward award = (JackpotAward)vector;
+                    JackpotAward award = vector;
                     // A negative balance means the award carries no balance update.
                     if (award.balance >= 0)
                         GameData.main.SetBalance(award.balance);
@@ -358,9 +358,9 @@ public class NetHandler : MonoBehaviour {
                     break;
                 }
 
-            case 3021:
-            case 3024:
-            case 63994:
+            case IService.CASHOUT_CARD:
+            case IService.CASHOUT_ITEM:
+            case IService.MSG_POPUP:
                 {
                     bem.proto.CommonString m = ISocket.Parse<bem.proto.CommonString>(data);
                     if (!string.IsNullOrEmpty(m.value))
@@ -370,7 +370,7 @@ public class NetHandler : MonoBehaviour {
                     break;
                 }
 
-            case 8:
+            case IService.DUPLICATE_LOGIN:
                 {
                     GameData.main.isX2Login = true;
                     GamePrefs.Logout();
@@ -378,7 +378,7 @@ public class NetHandler : MonoBehaviour {
                     break;
                 }
 
-            case -1:
+            case IService.SOCKET_CONNECT_SUCCESS:
                 {
                     // Stops reconnect attempts and marks the user logged out, which also makes the
                     // slider remove itself. Listeners still get the message.
@@ -390,7 +390,7 @@ public class NetHandler : MonoBehaviour {
                     break;
                 }
 
-            case -2:
+            case IService.SOCKET_ERROR:
                 {
                     ShowLoadingNow();
                     SetLoadingContent("reconnecting...");
@@ -423,13 +423,13 @@ public class NetHandler : MonoBehaviour {
                     break;
                 }
 
-            case -3:
+            case IService.SOCKET_DISCONNECT_READ:
                 {
                     Game.main.session.Connect();
                     break;
                 }
 
-            case -4:
+            case IService.SOCKET_SERVER_NULL:
                 {
                     // Avoids reloading the splash scene when it is already active.
                     if (!Util.IsActiveSceneSameAs("SplashScene"))
@@ -437,20 +437,20 @@ public class NetHandler : MonoBehaviour {
                     break;
                 }
 
-            case 253:
+            case IService.PONG:
                 {
                     Game.main.session.SendPong();
                     break;
                 }
 
-            case 51:
+            case IService.JOIN_TABLE:
                 {
                     bem.proto.JoinTableResponse m = ISocket.Parse<bem.proto.JoinTableResponse>(data);
                     GameScene.DoJoinTable(m, false);
                     break;
                 }
 
-            case 248:
+            case IService.MNTX_GET_STATE:
                 {
                     // The join flag is consumed once. The popup opens only if it isn't already
                     // active.
@@ -464,40 +464,40 @@ public class NetHandler : MonoBehaviour {
                     break;
                 }
 
-            case 20001:
+            case IService.GET_SHOP_CONFIG:
                 {
                     bem.proto.ListAction m = ISocket.Parse<bem.proto.ListAction>(data);
                     GameData.main.shopConfig.ParseAll(m);
                     break;
                 }
 
-            case 20006:
+            case IService.GET_MORE_CONFIG:
                 {
                     bem.proto.CommonVectorValue m = ISocket.Parse<bem.proto.CommonVectorValue>(data);
                     GameData.main.moreConfig.SetConfig(m.lstIntValue);
                     break;
                 }
 
-            case 20005:
+            case IService.SHOP_CARD_CONFIG:
                 {
                     bem.proto.CommonVectorValue m = ISocket.Parse<bem.proto.CommonVectorValue>(data);
                     GameData.main.shopConfig.ParseCardTopup(m);
                     break;
                 }
 
-            case 10030:
-            case 10031:
-            case 10032:
-            case 10034:
+            case IService.SM1_GETCONFIG:
+            case IService.SM2_GETCONFIG:
+            case IService.SM3_GETCONFIG:
+            case IService.SM4_GETCONFIG:
                 {
                     string gamecode = "";
-                    if (serviceId == 10030)
+                    if (serviceId == IService.SM1_GETCONFIG)
                         gamecode = "slotmachine1";
-                    else if (serviceId == 10031)
+                    else if (serviceId == IService.SM2_GETCONFIG)
                         gamecode = "slotmachine2";
-                    else if (serviceId == 10032)
+                    else if (serviceId == IService.SM3_GETCONFIG)
                         gamecode = "slotmachine3";
-                    else if (serviceId == 10034)
+                    else if (serviceId == IService.SM4_GETCONFIG)
                         gamecode = "slotmachine4";
 
                     if (string.IsNullOrEmpty(gamecode))
@@ -547,7 +547,7 @@ public class NetHandler : MonoBehaviour {
                     break;
                 }
 
-            case 4010:
+            case IService.MNSM_CLUB33_STATUS:
                 {
                     // Ignored while the popup is open, so its config is not reset under it.
                     if (GameData.main.isMNSMClub33Active)
@@ -588,7 +588,7 @@ public class NetHandler : MonoBehaviour {
                     break;
                 }
 
-            case 4000:
+            case IService.MNPK_STATUS:
                 {
 
                     if (GameData.main.isMNPKActive)
@@ -756,7 +756,7 @@ public class NetHandler : MonoBehaviour {
         if (Input.GetKeyDown(KeyCode.Escape))
         {
             // Escape reaches listeners as net id 1 with the KeyCode as data.
-            SendNetDataToScene(1, KeyCode.Escape);
+            SendNetDataToScene(NetData.GET_KEY_DOWN, KeyCode.Escape);
         }
     }
 

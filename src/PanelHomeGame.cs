@@ -120,12 +120,12 @@ public class PanelHomeGame : GameListener {
         switch (serviceId)
         {
             // A log-in brings the list of disabled games.
-            case 1:
+            case IService.LOGIN:
                 InitData();
                 break;
 
             // Jackpot update, where only enabled games take their amounts from GameData.
-            case 3561:
+            case IService.GET_BOOM_EVENT:
                 {
                     foreach(GameLobby game in lstGame)
                     {
@@ -141,7 +141,7 @@ public class PanelHomeGame : GameListener {
                 }
                 break;
 
-            case 3600:
+            case IService.GET_HOME_EVENT:
                 {
                     CommonVectorValue vv = ISocket.Parse<CommonVectorValue>(data);
 
@@ -175,7 +175,7 @@ public class PanelHomeGame : GameListener {
                 }
                 break;
 
-            case 3564:
+            case IService.GET_HOME_TOP_JACKPOT:
                 {   
                     CommonVectorValue vv = ISocket.Parse<CommonVectorValue>(data);
                     // The first two ints are a header, so rows of 5 ints start at index 2. The row

@@ -353,7 +353,7 @@ public class PokerHandCheck
         int countInSequen2 = 0;
         bool isCover = false;
 
-        List<int> list = new List<int>();
+        List<int> lstPair = new List<int>();
         for (int i = 0; i < lstCardId.Count - 1; i++)
         {
             int first = lstCardId[i];
@@ -364,15 +364,15 @@ public class PokerHandCheck
                 if (!isCover)
                 {
                     countInSequen++;
-                    list.Add(first);
-                    list.Add(second);
+                    lstPair.Add(first);
+                    lstPair.Add(second);
                 }
                 // đôi thứ nhất đã lấp
                 else
                 {
                     countInSequen2++;
-                    list.Add(first);
-                    list.Add(second);
+                    lstPair.Add(first);
+                    lstPair.Add(second);
                 }
             }
             else
@@ -388,7 +388,7 @@ public class PokerHandCheck
         // chỉ trả về chỉ trả về chính xác 2 bộ đôi
         if (countInSequen == 1 && countInSequen2 == 1)
         {
-            return list;
+            return lstPair;
         }
 
         return new List<int>();
@@ -405,7 +405,7 @@ public class PokerHandCheck
         int countInSequen = 0;
         bool isCover = false;
 
-        List<int> list = new List<int>();
+        List<int> lstPair = new List<int>();
         for (int i = 0; i < lstCardId.Count - 1; i++)
         {
             int first = lstCardId[i];
@@ -416,8 +416,8 @@ public class PokerHandCheck
                 if (!isCover)
                 {
                     countInSequen++;
-                    list.Add(first);
-                    list.Add(second);
+                    lstPair.Add(first);
+                    lstPair.Add(second);
                 }
             }
             else
@@ -432,7 +432,7 @@ public class PokerHandCheck
 
         if (countInSequen == 1)
         {
-            return list;
+            return lstPair;
         }
 
         return new List<int>();

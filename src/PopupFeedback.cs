@@ -45,16 +45,16 @@ public class PopupFeedback : MonoBehaviour
 
 	public static void Show()
 	{
-		string tempName = "PopupFeedback";
+		string popupName = "PopupFeedback";
 		Transform canvas = Game.main.canvasManager.transformPopup;
-		Transform temp = canvas.Find(tempName);
-		if(temp == null) {
-			GameObject newTemp = Util.LoadPrefabWithParent("Prefabs/Home/" + tempName, canvas);
+		Transform trans = canvas.Find(popupName);
+		if(trans == null) {
+			GameObject go = Util.LoadPrefabWithParent("Prefabs/Home/" + popupName, canvas);
 			// The instance is renamed so canvas.Find reuses it on later calls instead of loading
 			// another copy.
-			newTemp.name = tempName;
-			temp = newTemp.transform;
+			go.name = popupName;
+			trans = go.transform;
 		}
-		temp.gameObject.SetActive(true);
+		trans.gameObject.SetActive(true);
 	}
 }

@@ -33,7 +33,7 @@ public class PopupInbox : GameListener
 			return true;
 		}
 
-		if(serviceId == 12) {
+		if(serviceId == IService.GET_INBOX) {
 			ListMessageResponse packet = ISocket.Parse <ListMessageResponse>(data);
 			// total is compared with page: total 5, page 3 gives 2, so Next stays visible.
 			int countNext = packet.total - packet.page;
@@ -53,22 +53,22 @@ public class PopupInbox : GameListener
 					mail.status = each.status;
 					// sender is '@'-separated: username, screen name, type, then fields that
 					// depend on the type.
-					string[] arrz = each.sender.Split('@');
-					mail.fromUsername = arrz[0];
-					mail.fromScreenname = arrz[1];
+					string[] senderParts = each.sender.Split('@');
+					mail.fromUsername = senderParts[0];
+					mail.fromScreenname = senderParts[1];
 					if(string.IsNullOrEmpty(mail.fromScreenname)) {
 						mail.fromScreenname = mail.fromUsername;
 					}
 					// If the type fails to parse it becomes 0, and no extra fields are read.
-					int.TryParse(arrz[2], out mail.type);
-					if(mail.type == 2) {
-						mail.issuer = arrz[3];
-						mail.cardSerial = arrz[4];
-						mail.cardCode = arrz[5];
-						mail.cardValue = arrz[6];
+					int.TryParse(senderParts[2], out mail.type);
+					if(mail.type == InboxData.TYPE_CASHOUT_OK) {
+						mail.issuer = senderParts[3];
+						mail.cardSerial = senderParts[4];
+						mail.cardCode = senderParts[5];
+						mail.cardValue = senderParts[6];
 					}
-					else if(mail.type == 3) {
-						mail.giftId = arrz[3];
+					else if(mail.type == InboxData.TYPE_RECEIVE_GIFT) {
+						mail.giftId = senderParts[3];
 					}
 					adapter.Add(mail);
 				}
@@ -103,9 +103,9 @@ public class PopupInbox : GameListener
 			cell.SetOnMarkMailReadCallback(delegate(long id) {
 				bool find = false;
 				for(int i=0; i<adapter.Count; i++) {
-					InboxData data1 = adapter[i];
-					if(data1.id == id) {
-						data1.status = 1;
+					InboxData mail = adapter[i];
+					if(mail.id == id) {
+						mail.status = (int)MailStatus.READ;
 						find = true;
 						break;
 					}
@@ -117,10 +117,10 @@ public class PopupInbox : GameListener
 			cell.SetOnTopupCallback(delegate(long id) {
 				bool find = false;
 				for(int i=0; i<adapter.Count; i++) {
-					InboxData data1 = adapter[i];
-					if(data1.id == id) {
+					InboxData mail = adapter[i];
+					if(mail.id == id) {
 						// Setting -1 takes the entry out of the type 2 card case.
-						data1.type = -1;
+						mail.type = InboxData.TYPE_NONE;
 						find = true;
 						break;
 					}
@@ -148,14 +148,14 @@ public class PopupInbox : GameListener
 
 	public static void Show()
 	{
-		string tempName = "PopupInbox";
+		string popupName = "PopupInbox";
 		Transform canvas = Game.main.canvasManager.transformPopup;
-		Transform temp = canvas.Find(tempName);
-		if(temp == null) {
-			GameObject newTemp = Util.LoadPrefabWithParent("Prefabs/Home/" + tempName, canvas);
-			newTemp.name = tempName;
-			temp = newTemp.transform;
+		Transform trans = canvas.Find(popupName);
+		if(trans == null) {
+			GameObject go = Util.LoadPrefabWithParent("Prefabs/Home/" + popupName, canvas);
+			go.name = popupName;
+			trans = go.transform;
 		}
-		temp.gameObject.SetActive(true);
+		trans.gameObject.SetActive(true);
 	}
 }

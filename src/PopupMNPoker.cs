@@ -328,11 +328,11 @@ public class PopupMNPoker : GameListener {
             return true;
 
         switch (serviceId) {
-            case 3561:
+            case IService.GET_BOOM_EVENT:
                 m_Jackpot.CopyMoneyData(GameData.main.GetJackpotFromCode(potIdNow), "X");
                 break;
 
-            case 4001:
+            case IService.MNPK_PLAY:
                 CommonVectorValue cvValue = ISocket.Parse<CommonVectorValue>(data);
 
                 // 4001 layout: index 1 is the balance, 5 is the win, and 6 to 10 are card ids for
@@ -359,26 +359,26 @@ public class PopupMNPoker : GameListener {
                 CheckResultThenSpin();
                 break;
 
-            case 4002:
-                CommonVectorValue cvValue5 = ISocket.Parse<CommonVectorValue>(data);
+            case IService.MNPK_HISTORY:
+                CommonVectorValue cvHistory = ISocket.Parse<CommonVectorValue>(data);
                 // 4002 holds 9 ints per row: session, time, bet, money and five card ids.
                 int count = 9;
-                int size = cvValue5.lstIntValue.Count / count;
+                int size = cvHistory.lstIntValue.Count / count;
                 List<MNPKHistoryData> adapter = new List<MNPKHistoryData>();
                 for (int i = 0; i < size; i++) {
-                    MNPKHistoryData data1 = new MNPKHistoryData();
-                    data1.session = cvValue5.lstIntValue[i * count];
-                    data1.time = cvValue5.lstIntValue[i * count + 1];
-                    data1.bet = cvValue5.lstIntValue[i * count + 2];
-                    data1.money = cvValue5.lstIntValue[i * count + 3];
+                    MNPKHistoryData history = new MNPKHistoryData();
+                    history.session = cvHistory.lstIntValue[i * count];
+                    history.time = cvHistory.lstIntValue[i * count + 1];
+                    history.bet = cvHistory.lstIntValue[i * count + 2];
+                    history.money = cvHistory.lstIntValue[i * count + 3];
 
-                    data1.lstCardId.Clear();
-                    data1.lstCardId.Add((int)cvValue5.lstIntValue[i * count + 4]);
-                    data1.lstCardId.Add((int)cvValue5.lstIntValue[i * count + 5]);
-                    data1.lstCardId.Add((int)cvValue5.lstIntValue[i * count + 6]);
-                    data1.lstCardId.Add((int)cvValue5.lstIntValue[i * count + 7]);
-                    data1.lstCardId.Add((int)cvValue5.lstIntValue[i * count + 8]);
-                    adapter.Add(data1);
+                    history.lstCardId.Clear();
+                    history.lstCardId.Add((int)cvHistory.lstIntValue[i * count + 4]);
+                    history.lstCardId.Add((int)cvHistory.lstIntValue[i * count + 5]);
+                    history.lstCardId.Add((int)cvHistory.lstIntValue[i * count + 6]);
+                    history.lstCardId.Add((int)cvHistory.lstIntValue[i * count + 7]);
+                    history.lstCardId.Add((int)cvHistory.lstIntValue[i * count + 8]);
+                    adapter.Add(history);
                 }
 
                 PopupMNPKHistory.Show(adapter);

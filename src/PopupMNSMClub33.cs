@@ -85,16 +85,16 @@ public class PopupMNSMClub33 : GameListener
     {
         const string name = "PopupMNSMClub33SelectPayLine";
         var parentPopup = Game.main.canvasManager.transformPopup;
-        var obj = parentPopup.Find(name);
-        if (obj == null)
+        var trans = parentPopup.Find(name);
+        if (trans == null)
         {
             var popup = Util.LoadPrefabWithParent("Prefabs/Game/" + name, parentPopup);
             popup.name = name;
-            obj = popup.transform;
+            trans = popup.transform;
         }
 
-        obj.gameObject.SetActive(true);
-        var script = obj.GetComponent<PopupSMSelectPayLine>();
+        trans.gameObject.SetActive(true);
+        var script = trans.GetComponent<PopupSMSelectPayLine>();
         script.SetCheckWorkingCallback(() => { return CheckWorking(); });
         // Each change replaces the whole selection and refreshes the line count label.
         script.SetOnValueChanged(data =>
@@ -241,8 +241,8 @@ public class PopupMNSMClub33 : GameListener
                     {
                         // The record's line index picks a DIRECT_LINE row and i picks the reel.
                         // The table has 20 rows and 3 columns, so the index must be 0–19.
-                        var x = DIRECT_LINE[item.index, i];
-                        m_SMPanelMain.SetWinAnim(i, x, -1);
+                        var direct = DIRECT_LINE[item.index, i];
+                        m_SMPanelMain.SetWinAnim(i, direct, -1);
                     }
             }
 
@@ -291,8 +291,7 @@ public class PopupMNSMClub33 : GameListener
 
     private long GetSumBlind()
     {
-        var result = betNow * lstIndexSelectLine.Count;
-        return result;
+        return betNow * lstIndexSelectLine.Count;
     }
 
     private bool CheckAutoPlay()
@@ -348,7 +347,7 @@ public class PopupMNSMClub33 : GameListener
         {
             #region 3561 merge data 
 
-            case 3561:
+            case IService.GET_BOOM_EVENT:
             {
                 m_Jackpot.CopyMoneyData(GameData.main.GetJackpotFromCode(gamecodeChild), "X");
                 break;
@@ -358,7 +357,7 @@ public class PopupMNSMClub33 : GameListener
 
             #region 4011 mnslevis33
 
-            case 4011:
+            case IService.MNSM_CLUB33_PLAY:
             {
                 var serverResponse = ISocket.Parse<CommonVectorValue>(data);
                 var gamecode = (int) serverResponse.lstIntValue[0];
@@ -449,12 +448,12 @@ public class PopupMNSMClub33 : GameListener
         GameData.main.isMNSMClub33Active = true;
         const string name = "PopupMNSMClub33";
         var parentPopup = Game.main.canvasManager.GetTransformMinigame();
-        var obj = parentPopup.Find(name);
-        if (obj == null)
+        var trans = parentPopup.Find(name);
+        if (trans == null)
         {
             var popup = Util.LoadPrefabWithParent("Prefabs/Game/" + name, parentPopup);
             popup.name = name;
-            obj = popup.transform;
+            trans = popup.transform;
         }
     }
 

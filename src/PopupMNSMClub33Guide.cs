@@ -9,15 +9,15 @@ public class PopupMNSMClub33Guide : PopupSMGuide
     protected override void InitData(string gamecode)
     {
         base.InitData(gamecode);
-        var item = GameData.main.GetSMConfigDataFromCode(gamecode);
+        var configData = GameData.main.GetSMConfigDataFromCode(gamecode);
         // If no config exists for the code, the play text is left unchanged.
-        if (item != null)
+        if (configData != null)
         {
-            var numRule = item.lstSMRulerData.Count;
-            var numSize = lstSMRulerScript.Count;
+            var numRule = configData.lstSMRulerData.Count;
+            var numScript = lstSMRulerScript.Count;
             for (var i = 0; i < numRule; i++)
             {
-                var smRuleData = item.lstSMRulerData[i];
+                var smRuleData = configData.lstSMRulerData[i];
                 var isWild = smRuleData.index == GameSlotScene.GetSymbolWildId(gamecode);
                 // With three reels, the 5- and 4-symbol payouts stay empty.
                 var text5 = "";
@@ -26,14 +26,14 @@ public class PopupMNSMClub33Guide : PopupSMGuide
                 // three-of-a-kind shows JACKPOT instead of a multiplier.
                 var text3 = isWild ? "3 " + UIText.StringColor("JACKPOT", "#ff0") :
                     smRuleData.x3 > 0 ? "3 " + UIText.StringColor("x" + smRuleData.x3 / 10f, "#ff0") : "";
-                var mText2 = smRuleData.x2 > 0 ? "2 " + UIText.StringColor("x" + smRuleData.x2 / 10f, "#ff0") : "";
+                var text2 = smRuleData.x2 > 0 ? "2 " + UIText.StringColor("x" + smRuleData.x2 / 10f, "#ff0") : "";
 
                 // Only the first script with a matching id is filled. Rules with no matching
                 // script are skipped.
-                for (var j = 0; j < numSize; j++)
+                for (var j = 0; j < numScript; j++)
                     if (lstSMRulerScript[j].id == smRuleData.index)
                     {
-                        lstSMRulerScript[j].SetX(text5, text4, text3, mText2);
+                        lstSMRulerScript[j].SetX(text5, text4, text3, text2);
                         break;
                     }
             }
@@ -57,15 +57,15 @@ public class PopupMNSMClub33Guide : PopupSMGuide
     {
         const string name = "PopupMNSMClub33Guide";
         var parentPopup = Game.main.canvasManager.transformPopup;
-        var obj = parentPopup.Find(name);
-        if (obj == null)
+        var trans = parentPopup.Find(name);
+        if (trans == null)
         {
             var popup = Util.LoadPrefabWithParent("Prefabs/Game/" + name, parentPopup);
             popup.name = name;
-            obj = popup.transform;
+            trans = popup.transform;
         }
 
-        obj.gameObject.SetActive(true);
+        trans.gameObject.SetActive(true);
     }
 
     #endregion

@@ -280,12 +280,12 @@ public class PopupMNTX : GameListener
             {
                 // d is declared inside the loop, so each click callback keeps its own entry.
                 var d = lstHistory[i];
-                var js = MNTXDotHistory.Load(m_GroupHistory).GetComponent<MNTXDotHistory>();
-                js.SetType(d.type);
-                js.SetOnClickCallback(() => { DoClickDotHistory(d); });
+                var dot = MNTXDotHistory.Load(m_GroupHistory).GetComponent<MNTXDotHistory>();
+                dot.SetType(d.type);
+                dot.SetOnClickCallback(() => { DoClickDotHistory(d); });
 
                 bool focus = i == (his - 1);
-                js.SetFocus(focus);
+                dot.SetFocus(focus);
             }
         }
         else if (group == his)
@@ -293,12 +293,12 @@ public class PopupMNTX : GameListener
             for (int i = 0; i < group; i++)
             {
                 var d = lstHistory[i];
-                var js = m_GroupHistory.GetChild(i).GetComponent<MNTXDotHistory>();
-                js.SetType(d.type);
-                js.SetOnClickCallback(() => { DoClickDotHistory(d); });
+                var dot = m_GroupHistory.GetChild(i).GetComponent<MNTXDotHistory>();
+                dot.SetType(d.type);
+                dot.SetOnClickCallback(() => { DoClickDotHistory(d); });
 
                 bool focus = i == (his - 1);
-                js.SetFocus(focus);
+                dot.SetFocus(focus);
             }
         }
 
@@ -362,9 +362,9 @@ public class PopupMNTX : GameListener
         m_GoBoxPoint.SetActive(false);
         m_GoBoxCan.SetActive(false);
         m_GoBoxDice.SetActive(false);
-        foreach (var f in m_ArrayDice)
+        foreach (var dice in m_ArrayDice)
         {
-            f.gameObject.SetActive(false);
+            dice.gameObject.SetActive(false);
         }
     }
 
@@ -556,7 +556,7 @@ public class PopupMNTX : GameListener
         {
             // Full state snapshot. Later messages reuse the timers stored here, so one must arrive
             // first.
-            case 248:
+            case IService.MNTX_GET_STATE:
                 var resCS = ISocket.Parse<CommonVectorValue>(data);
 
                 inEvent = resCS.lstIntValue[0] == 1;
@@ -608,15 +608,15 @@ public class PopupMNTX : GameListener
                 // The state codes match the message ids below. Any other code leaves mState
                 // unchanged.
                 SetDiaAnimX0();
-                if (gameState == 320)
+                if (gameState == IService.MNTX_DAT_CUA_REQ)
                 {
                     mState = MNTX.State.Bet;
                 }
-                else if (gameState == 247)
+                else if (gameState == IService.MNTX_GET_RESULT)
                 {
                     mState = MNTX.State.SetResult;
                 }
-                else if (gameState == 249)
+                else if (gameState == IService.MNTX_START)
                 {
                     mState = MNTX.State.Shake;
                 }
@@ -664,7 +664,7 @@ public class PopupMNTX : GameListener
                 onFirstOpen = false;
                 break;
             // Shaking starts; the small countdown runs for timeQuyvi seconds.
-            case 249:
+            case IService.MNTX_START:
                 {
                     runTimeSmall = timeQuyvi;
                     HideAllDiaContent();
@@ -675,7 +675,7 @@ public class PopupMNTX : GameListener
                 }
                 break;
             // Result message. It records history and clears the bet boxes before the reveal.
-            case 247:
+            case IService.MNTX_GET_RESULT:
                 {
                     var res = ISocket.Parse<GambPlayerResult>(data);
 
@@ -711,7 +711,7 @@ public class PopupMNTX : GameListener
                 }
                 break;
             // A new betting round starts with the big countdown at timeBet seconds.
-            case 320:
+            case IService.MNTX_DAT_CUA_REQ:
                 {
                     runTimeBig = timeBet;
                     ResetBoxBetForResult();
@@ -724,7 +724,7 @@ public class PopupMNTX : GameListener
                 }
                 break;
             // Bet accepted. betSuccess makes the next Bet snapshot apply the balance.
-            case 246:
+            case IService.MNTX_DAT_CUA:
                 {
                     ResetBoxBet();
                     mType = MNTX.BetType.None;
@@ -733,7 +733,7 @@ public class PopupMNTX : GameListener
                 }
                 break;
             // Pairs of (session, point). Appending them trims the oldest entries past MAX_HISTORY.
-            case 319:
+            case IService.MNTX_HISTORY:
                 {
                     var res = ISocket.Parse<CommonVectorValue>(data);
 
@@ -747,7 +747,7 @@ public class PopupMNTX : GameListener
                 }
                 break;
             // Each row is 8 ints and 3 strings. The row count comes from the strings.
-            case 23802:
+            case IService.MNTX_MY_HISTORY:
                 {
                     var res = ISocket.Parse<CommonVectorValue>(data);
 
@@ -774,8 +774,8 @@ public class PopupMNTX : GameListener
                 }
                 break;
             // Pairs of (name, message), appended to the whole chat list.
-            case 335:
-            case 336:
+            case IService.MNTX_CHAT:
+            case IService.MNTX_CHAT_HISTORY:
                 {
                     var res = ISocket.Parse<CommonVectorValue>(data);
 
@@ -789,7 +789,7 @@ public class PopupMNTX : GameListener
                 }
                 break;
             // Each account string pairs with two ints: rank, then money.
-            case 3524:
+            case IService.MNTX_TOP_MONEY:
                 {
                     var res = ISocket.Parse<CommonVectorValue>(data);
 
@@ -807,7 +807,7 @@ public class PopupMNTX : GameListener
                     PopupMNTXTopMoney.Show(adapter, "taixiusv");
                 }
                 break;
-            case 332:
+            case IService.GAME_GUIDE:
                 {
                     // The guide reply is shared by several games, so it is shown only when this
                     // game asked for it.
