@@ -27,13 +27,13 @@ public class PopupMNTXSessionHistory : GameListener
 	/// </summary>
 	public static void Show(long session)
 	{
-		string text = "PopupMNTXSessionHistory";
+		string popupName = "PopupMNTXSessionHistory";
 		Transform transformPopup = Game.main.canvasManager.transformPopup;
-		Transform transform = transformPopup.Find(text);
+		Transform transform = transformPopup.Find(popupName);
 		if (transform == null)
 		{
-			GameObject gameObject = Util.LoadPrefabWithParent("Prefabs/Game/" + text, transformPopup);
-			gameObject.name = text;
+			GameObject gameObject = Util.LoadPrefabWithParent("Prefabs/Game/" + popupName, transformPopup);
+			gameObject.name = popupName;
 			transform = gameObject.transform;
 		}
 		transform.gameObject.SetActive(true);
@@ -54,10 +54,9 @@ public class PopupMNTXSessionHistory : GameListener
 		DicePoint dicePoint = (DicePoint)point;
 		if (dicePoint.total <= 0L)
 		{
-			Image[] array = this.m_ArrayDice;
-			for (int i = 0; i < array.Length; i++)
+			for (int i = 0; i < this.m_ArrayDice.Length; i++)
 			{
-				Image image = array[i];
+				Image image = this.m_ArrayDice[i];
 				image.gameObject.SetActive(false);
 			}
 			return;
@@ -75,7 +74,7 @@ public class PopupMNTXSessionHistory : GameListener
 		{
 			return true;
 		}
-		if (serviceId == 323)
+		if (serviceId == IService.MNTX_SESSION_HISTORY)
 		{
 			// Int layout: [0] dice point, [4] high count, then 4 ints per high row (time, refund,
 			// bet, win), then the low count and 4 ints per low row. With 2 high rows, the low
@@ -85,38 +84,38 @@ public class PopupMNTXSessionHistory : GameListener
 			long num = commonVectorValue.lstIntValue[1];
 			long num2 = commonVectorValue.lstIntValue[2];
 			long num3 = commonVectorValue.lstIntValue[3];
-			int num4 = (int)commonVectorValue.lstIntValue[4];
-			int num5 = 4;
-			int num6 = 5;
-			List<MNTXSessionHistory> list = new List<MNTXSessionHistory>();
-			for (int i = 0; i < num4; i++)
+			int highCount = (int)commonVectorValue.lstIntValue[4];
+			int intsPerRow = 4;
+			int intIndex = 5;
+			List<MNTXSessionHistory> lstHigh = new List<MNTXSessionHistory>();
+			for (int i = 0; i < highCount; i++)
 			{
-				MNTXSessionHistory mNTXSessionHistory = new MNTXSessionHistory();
-				mNTXSessionHistory.time = commonVectorValue.lstIntValue[num6 + i * num5];
-				mNTXSessionHistory.refund = commonVectorValue.lstIntValue[num6 + i * num5 + 1];
-				mNTXSessionHistory.bet = commonVectorValue.lstIntValue[num6 + i * num5 + 2];
-				mNTXSessionHistory.win = commonVectorValue.lstIntValue[num6 + i * num5 + 3];
-				mNTXSessionHistory.account = commonVectorValue.lstStringValue[i];
-				list.Add(mNTXSessionHistory);
+				MNTXSessionHistory highRow = new MNTXSessionHistory();
+				highRow.time = commonVectorValue.lstIntValue[intIndex + i * intsPerRow];
+				highRow.refund = commonVectorValue.lstIntValue[intIndex + i * intsPerRow + 1];
+				highRow.bet = commonVectorValue.lstIntValue[intIndex + i * intsPerRow + 2];
+				highRow.win = commonVectorValue.lstIntValue[intIndex + i * intsPerRow + 3];
+				highRow.account = commonVectorValue.lstStringValue[i];
+				lstHigh.Add(highRow);
 			}
-			num6 += num4 * num5;
-			int num7 = (int)commonVectorValue.lstIntValue[num6];
-			num6++;
-			List<MNTXSessionHistory> list2 = new List<MNTXSessionHistory>();
-			for (int j = 0; j < num7; j++)
+			intIndex += highCount * intsPerRow;
+			int lowCount = (int)commonVectorValue.lstIntValue[intIndex];
+			intIndex++;
+			List<MNTXSessionHistory> lstLow = new List<MNTXSessionHistory>();
+			for (int j = 0; j < lowCount; j++)
 			{
-				MNTXSessionHistory mNTXSessionHistory2 = new MNTXSessionHistory();
-				mNTXSessionHistory2.time = commonVectorValue.lstIntValue[num6 + j * num5];
-				mNTXSessionHistory2.refund = commonVectorValue.lstIntValue[num6 + j * num5 + 1];
-				mNTXSessionHistory2.bet = commonVectorValue.lstIntValue[num6 + j * num5 + 2];
-				mNTXSessionHistory2.win = commonVectorValue.lstIntValue[num6 + j * num5 + 3];
+				MNTXSessionHistory lowRow = new MNTXSessionHistory();
+				lowRow.time = commonVectorValue.lstIntValue[intIndex + j * intsPerRow];
+				lowRow.refund = commonVectorValue.lstIntValue[intIndex + j * intsPerRow + 1];
+				lowRow.bet = commonVectorValue.lstIntValue[intIndex + j * intsPerRow + 2];
+				lowRow.win = commonVectorValue.lstIntValue[intIndex + j * intsPerRow + 3];
 				// The string list holds the high accounts first, so low accounts are offset by the
 				// high count.
-				mNTXSessionHistory2.account = commonVectorValue.lstStringValue[num4 + j];
-				list2.Add(mNTXSessionHistory2);
+				lowRow.account = commonVectorValue.lstStringValue[highCount + j];
+				lstLow.Add(lowRow);
 			}
-			this.m_PoolHigh.SetAdapter<MNTXSessionHistory>(list, true);
-			this.m_PoolLow.SetAdapter<MNTXSessionHistory>(list2, true);
+			this.m_PoolHigh.SetAdapter<MNTXSessionHistory>(lstHigh, true);
+			this.m_PoolLow.SetAdapter<MNTXSessionHistory>(lstLow, true);
 		}
 		return false;
 	}

@@ -68,12 +68,12 @@ public class PopupMNTXTopEvent : GameListener
 			return;
 		}
 		this.topNow = id;
-		if (id == 1)
+		if (id == TOP_WIN)
 		{
 			this.m_TxtTopWin.color = Color.white;
 			this.m_TxtTopLose.color = new Color(0.5f, 0.5f, 0.5f);
 		}
-		else if (id == 0)
+		else if (id == TOP_LOSE)
 		{
 			this.m_TxtTopWin.color = new Color(0.5f, 0.5f, 0.5f);
 			this.m_TxtTopLose.color = Color.white;
@@ -88,18 +88,18 @@ public class PopupMNTXTopEvent : GameListener
 		}
 		this.tabNow = id;
 		// Every tab is turned off, then only the tab whose id matches is turned back on.
-		foreach (ButtonOnOff current in this.lstTab)
+		foreach (ButtonOnOff tab in this.lstTab)
 		{
-			current.TurnOff();
-			if (current.ParseIdToInt() == id)
+			tab.TurnOff();
+			if (tab.ParseIdToInt() == id)
 			{
-				current.TurnOn();
+				tab.TurnOn();
 			}
 		}
 		this.m_GoBoxTop.SetActive(false);
 		this.m_GoBoxGuide.SetActive(false);
 		this.m_GoBoxPage.SetActive(false);
-		if (id == 0)
+		if (id == TAB_DAILY)
 		{
 			this.m_GoBoxTop.SetActive(true);
 			this.m_GoBoxPage.SetActive(true);
@@ -108,7 +108,7 @@ public class PopupMNTXTopEvent : GameListener
 			this.GetTopEventDaily(this.lastIdxTime);
 			return;
 		}
-		if (id == 1)
+		if (id == TAB_GLOBAL)
 		{
 			this.m_GoBoxTop.SetActive(true);
 			this.m_Pool.ClearAdapter();
@@ -116,7 +116,7 @@ public class PopupMNTXTopEvent : GameListener
 			Game.main.session.MNTXTopEvent(1, -1L);
 			return;
 		}
-		if (id == 2)
+		if (id == TAB_GUIDE)
 		{
 			this.m_GoBoxGuide.SetActive(true);
 		}
@@ -147,19 +147,19 @@ public class PopupMNTXTopEvent : GameListener
 			this.m_GoNext.SetActive(false);
 		}
 		this.lastIdxTime = idxTime;
-		long num = this.lstTime[idxTime];
-		this.m_TxtDate.text = ITimer.FormatTimeStampToLocalTime(num, "dd/MM/yyy", "");
+		long dayStart = this.lstTime[idxTime];
+		this.m_TxtDate.text = ITimer.FormatTimeStampToLocalTime(dayStart, "dd/MM/yyy", "");
 		// Days are held in seconds, but the request takes milliseconds.
-		Game.main.session.MNTXTopEvent(0, num * 1000L);
+		Game.main.session.MNTXTopEvent(0, dayStart * 1000L);
 	}
 	private void SetTop()
 	{
-		if (this.topNow == 1)
+		if (this.topNow == TOP_WIN)
 		{
 			this.m_Pool.SetAdapter<MNTXTopEvent>(this.adapterWin, true);
 			return;
 		}
-		if (this.topNow == 0)
+		if (this.topNow == TOP_LOSE)
 		{
 			this.m_Pool.SetAdapter<MNTXTopEvent>(this.adapterLose, true);
 		}
@@ -181,8 +181,8 @@ public class PopupMNTXTopEvent : GameListener
 		this.lastIdxTime = this.lstTime.Count - 1;
 		// A new showing selects the daily tab again, even when it is still selected.
 		this.tabNow = -1;
-		this.DoTabClick(0);
-		this.DoClickTop(1);
+		this.DoTabClick(TAB_DAILY);
+		this.DoClickTop(TOP_WIN);
 		Game.main.session.MNTXTopEventGuide();
 	}
 	public override bool ProcessSocketData(int serviceId, byte[] data)
@@ -193,7 +193,7 @@ public class PopupMNTXTopEvent : GameListener
 		}
 		switch (serviceId)
 		{
-		case 326:
+		case IService.MNTX_TOP_EVENT:
 		{
 			// Int layout: [1] win count, then 4 ints per win row from index 2 (userId,
 			// countSession, money, dateCreated), then the lose count and the lose rows. Strings
@@ -201,49 +201,49 @@ public class PopupMNTXTopEvent : GameListener
 			// = 14, and lose accounts start at string 3.
 			CommonVectorValue commonVectorValue = ISocket.Parse<CommonVectorValue>(data);
 			long num = commonVectorValue.lstIntValue[0];
-			int num2 = (int)commonVectorValue.lstIntValue[1];
-			int num3 = 4;
-			int num4 = 1;
-			int num5 = 2;
-			int num6 = 0;
-			int num7 = 1;
+			int winCount = (int)commonVectorValue.lstIntValue[1];
+			int intsPerRow = 4;
+			int stringsPerRow = 1;
+			int intIndex = 2;
+			int stringIndex = 0;
+			int rank = 1;
 			this.adapterWin.Clear();
-			for (int i = 0; i < num2; i++)
+			for (int i = 0; i < winCount; i++)
 			{
-				MNTXTopEvent mNTXTopEvent = new MNTXTopEvent();
+				MNTXTopEvent winRow = new MNTXTopEvent();
 				// Rank is 1-based row order. It restarts at 1 for the lose list.
-				mNTXTopEvent.rank = num7;
-				num7++;
-				mNTXTopEvent.userId = commonVectorValue.lstIntValue[num5 + i * num3];
-				mNTXTopEvent.countSession = commonVectorValue.lstIntValue[num5 + i * num3 + 1];
-				mNTXTopEvent.money = commonVectorValue.lstIntValue[num5 + i * num3 + 2];
-				mNTXTopEvent.dateCreated = commonVectorValue.lstIntValue[num5 + i * num3 + 3];
-				mNTXTopEvent.account = commonVectorValue.lstStringValue[num6 + i * num4];
-				this.adapterWin.Add(mNTXTopEvent);
+				winRow.rank = rank;
+				rank++;
+				winRow.userId = commonVectorValue.lstIntValue[intIndex + i * intsPerRow];
+				winRow.countSession = commonVectorValue.lstIntValue[intIndex + i * intsPerRow + 1];
+				winRow.money = commonVectorValue.lstIntValue[intIndex + i * intsPerRow + 2];
+				winRow.dateCreated = commonVectorValue.lstIntValue[intIndex + i * intsPerRow + 3];
+				winRow.account = commonVectorValue.lstStringValue[stringIndex + i * stringsPerRow];
+				this.adapterWin.Add(winRow);
 			}
-			num7 = 1;
-			num6 += num2 * num4;
-			num5 += num2 * num3;
-			int num8 = (int)commonVectorValue.lstIntValue[num5];
-			num5++;
+			rank = 1;
+			stringIndex += winCount * stringsPerRow;
+			intIndex += winCount * intsPerRow;
+			int loseCount = (int)commonVectorValue.lstIntValue[intIndex];
+			intIndex++;
 			this.adapterLose.Clear();
-			for (int j = 0; j < num8; j++)
+			for (int j = 0; j < loseCount; j++)
 			{
-				MNTXTopEvent mNTXTopEvent2 = new MNTXTopEvent();
-				mNTXTopEvent2.rank = num7;
-				num7++;
-				mNTXTopEvent2.userId = commonVectorValue.lstIntValue[num5 + j * num3];
-				mNTXTopEvent2.countSession = commonVectorValue.lstIntValue[num5 + j * num3 + 1];
-				mNTXTopEvent2.money = commonVectorValue.lstIntValue[num5 + j * num3 + 2];
-				mNTXTopEvent2.dateCreated = commonVectorValue.lstIntValue[num5 + j * num3 + 3];
-				mNTXTopEvent2.account = commonVectorValue.lstStringValue[num6 + j * num4];
-				this.adapterLose.Add(mNTXTopEvent2);
+				MNTXTopEvent loseRow = new MNTXTopEvent();
+				loseRow.rank = rank;
+				rank++;
+				loseRow.userId = commonVectorValue.lstIntValue[intIndex + j * intsPerRow];
+				loseRow.countSession = commonVectorValue.lstIntValue[intIndex + j * intsPerRow + 1];
+				loseRow.money = commonVectorValue.lstIntValue[intIndex + j * intsPerRow + 2];
+				loseRow.dateCreated = commonVectorValue.lstIntValue[intIndex + j * intsPerRow + 3];
+				loseRow.account = commonVectorValue.lstStringValue[stringIndex + j * stringsPerRow];
+				this.adapterLose.Add(loseRow);
 			}
 			// Both lists are rebuilt on every reply; only the selected one is shown.
 			this.SetTop();
 			break;
 		}
-		case 334:
+		case IService.MNTX_TOP_EVENT_GUIDE:
 		{
 			CommonString commonString = ISocket.Parse<CommonString>(data);
 			this.m_TxtGuide.text = commonString.value;
@@ -278,13 +278,13 @@ public class PopupMNTXTopEvent : GameListener
 	}
 	public static void Show(long secondsStart, long secondsEnd)
 	{
-		string text = "PopupMNTXTopEvent";
+		string popupName = "PopupMNTXTopEvent";
 		Transform transformPopup = Game.main.canvasManager.transformPopup;
-		Transform transform = transformPopup.Find(text);
+		Transform transform = transformPopup.Find(popupName);
 		if (transform == null)
 		{
-			GameObject gameObject = Util.LoadPrefabWithParent("Prefabs/Game/" + text, transformPopup);
-			gameObject.name = text;
+			GameObject gameObject = Util.LoadPrefabWithParent("Prefabs/Game/" + popupName, transformPopup);
+			gameObject.name = popupName;
 			transform = gameObject.transform;
 		}
 		transform.gameObject.SetActive(true);

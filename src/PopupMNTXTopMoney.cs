@@ -13,13 +13,13 @@ public class PopupMNTXTopMoney : MonoBehaviour
 	private Text m_TxtTitle;
 	public static void Show(List<MNTXTopMoney> adapter, string gamecode)
 	{
-		string text = "PopupMNTXTopMoney";
+		string popupName = "PopupMNTXTopMoney";
 		Transform transformPopup = Game.main.canvasManager.transformPopup;
-		Transform transform = transformPopup.Find(text);
+		Transform transform = transformPopup.Find(popupName);
 		if (transform == null)
 		{
-			GameObject gameObject = Util.LoadPrefabWithParent("Prefabs/Game/" + text, transformPopup);
-			gameObject.name = text;
+			GameObject gameObject = Util.LoadPrefabWithParent("Prefabs/Game/" + popupName, transformPopup);
+			gameObject.name = popupName;
 			transform = gameObject.transform;
 		}
 		transform.gameObject.SetActive(true);

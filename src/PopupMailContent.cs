@@ -59,7 +59,7 @@ public class PopupMailContent : MonoBehaviour {
         m_TxtContent.text = data.title.StringSize(35) + "\n\n" + data.content;
         // Only mails of type 2 get the top-up button, because DoClickTopup reads the card fields
         // from them.
-        m_GoBtnTopup.SetActive(data.type == 2);
+        m_GoBtnTopup.SetActive(data.type == InboxData.TYPE_CASHOUT_OK);
     }
 
     void Start() {

@@ -18,7 +18,7 @@ public class PopupMission : GameListener {
         // 3500 holds 5 ints per mission (id, money, total point, current point, status) and one
         // string per mission at the same index. Integer division drops any trailing partial group,
         // and lstStringValue needs at least count entries.
-        if (serviceId == 3500) {
+        if (serviceId == IService.MISSION_GET_ALL) {
             CommonVectorValue proto = ISocket.Parse<CommonVectorValue>(data);
 
             int elementCount = 5;

@@ -53,20 +53,20 @@ public class PopupMyInfo : GameListener
 				Debug.Log("Couldn't load texture from " + path);
 				return;
 			}
-			string text = Path.GetExtension(path);
+			string extension = Path.GetExtension(path);
 			string username = GameData.main.iModel.username;
 			// The file name keeps the extension exactly as picked. Lowercasing only decides the
 			// encoder: .jpg or .jpeg get JPG bytes, anything else gets PNG.
-			string fileName = username + text;
-			text = text.ToLowerInvariant();
-			byte[] data = (text.Equals(".jpg") || text.Equals(".jpeg")) ? texture2D.EncodeToJPG() : texture2D.EncodeToPNG();
+			string fileName = username + extension;
+			extension = extension.ToLowerInvariant();
+			byte[] data = (extension.Equals(".jpg") || extension.Equals(".jpeg")) ? texture2D.EncodeToJPG() : texture2D.EncodeToPNG();
 			Destroy(texture2D);
-			WWWForm wWWForm = new WWWForm();
-			wWWForm.AddBinaryData("fileUpload", data, fileName);
-			wWWForm.AddField("username", username);
+			WWWForm form = new WWWForm();
+			form.AddBinaryData("fileUpload", data, fileName);
+			form.AddField("username", username);
 			// Id 3 must match the branch in ProcessHttpResponseData that loads the new avatar
 			// link.
-			Game.main.http.POST(3, Config.main.uploadAvatarUrl, wWWForm);
+			Game.main.http.POST(HttpResponseData.UPLOAD_AVATAR, Config.main.uploadAvatarUrl, form);
 		}, "Select a photo", "image/*", -1);
 	}
 	public void DoUpdatePassword()
@@ -80,13 +80,13 @@ public class PopupMyInfo : GameListener
 	}
 	public static void Show()
 	{
-		string text = "PopupMyInfo";
+		string popupName = "PopupMyInfo";
 		Transform transformPopup = Game.main.canvasManager.transformPopup;
-		Transform transform = transformPopup.Find(text);
+		Transform transform = transformPopup.Find(popupName);
 		if (transform == null)
 		{
-			GameObject gameObject = Util.LoadPrefabWithParent("Prefabs/Home/" + text, transformPopup);
-			gameObject.name = text;
+			GameObject gameObject = Util.LoadPrefabWithParent("Prefabs/Home/" + popupName, transformPopup);
+			gameObject.name = popupName;
 			transform = gameObject.transform;
 		}
 		transform.gameObject.SetActive(true);
@@ -97,22 +97,22 @@ public class PopupMyInfo : GameListener
 		{
 			return true;
 		}
-		if (serviceId == 10)
+		if (serviceId == IService.GET_USER_INFO)
 		{
 			User user = ISocket.Parse<User>(data);
 			this.m_Avatar.SetData(user);
-			string text = string.IsNullOrEmpty(user.screenName) ? user.username : user.screenName;
-			this.m_TxtScreenname.text = text;
+			string screenName = string.IsNullOrEmpty(user.screenName) ? user.username : user.screenName;
+			this.m_TxtScreenname.text = screenName;
 			this.m_TxtUsername.text = user.username;
 			this.m_TxtID.text = "ID: " + user.id;
 			this.m_TxtMoney.text = Util.FormatKoinK(user.balance);
 			this.m_TxtLvl.text = "Level: " + user.level;
-			long num = 0L;
+			long experience = 0L;
 			// Experience arrives as a string and is read as a percent. A failed parse leaves 0,
 			// and 50 gives a fill of 0.5.
-			long.TryParse(user.experience, out num);
-			this.m_TxtExp.text = num + "%";
-			this.m_BarFillExp.fillAmount = (float)num / 100f;
+			long.TryParse(user.experience, out experience);
+			this.m_TxtExp.text = experience + "%";
+			this.m_BarFillExp.fillAmount = experience / 100f;
 			this.m_TxtPhone.text = (string.IsNullOrEmpty(user.mobile) ? "___" : user.mobile);
 			this.m_GoUpdatePhone.SetActive(GameData.main.CheckOpenUpdatePhone(user.mobile));
 		}
@@ -124,10 +124,10 @@ public class PopupMyInfo : GameListener
 		{
 			return true;
 		}
-		if (id == 3)
+		if (id == HttpResponseData.UPLOAD_AVATAR)
 		{
-			string value = JSON.Parse(data)["link"].Value;
-			this.m_Avatar.LoadHttpAvatar(value, null);
+			string link = JSON.Parse(data)["link"].Value;
+			this.m_Avatar.LoadHttpAvatar(link, null);
 		}
 		return false;
 	}
@@ -136,10 +136,10 @@ public class PopupMyInfo : GameListener
 		base.Awake();
 		// For login type 3, the password and avatar update controls are hidden and the avatar
 		// click is disabled.
-		bool flag = GamePrefs.LastLoginType != 3;
-		this.m_GoUpdatePwd.SetActive(flag);
-		this.m_GoUpdateAvatar.SetActive(flag);
-		this.m_Avatar.SetInteratable(flag);
+		bool canEdit = GamePrefs.LastLoginType != (int)Constants.LoginType.Facebook;
+		this.m_GoUpdatePwd.SetActive(canEdit);
+		this.m_GoUpdateAvatar.SetActive(canEdit);
+		this.m_Avatar.SetInteratable(canEdit);
 		this.m_Avatar.SetOnClickAvatarCallback(delegate(GameObject go)
 		{
 			this.DoUpdateAvatar();

@@ -21,13 +21,13 @@ public class PopupRank : GameListener
 	private int pageNow = -1;
 	public static void Show()
 	{
-		string text = "PopupRank";
+		string popupName = "PopupRank";
 		Transform transformPopup = Game.main.canvasManager.transformPopup;
-		Transform transform = transformPopup.Find(text);
+		Transform transform = transformPopup.Find(popupName);
 		if (transform == null)
 		{
-			GameObject gameObject = Util.LoadPrefabWithParent("Prefabs/Home/" + text, transformPopup);
-			gameObject.name = text;
+			GameObject gameObject = Util.LoadPrefabWithParent("Prefabs/Home/" + popupName, transformPopup);
+			gameObject.name = popupName;
 			transform = gameObject.transform;
 		}
 		transform.gameObject.SetActive(true);
@@ -49,33 +49,33 @@ public class PopupRank : GameListener
 		{
 			return true;
 		}
-		if (serviceId == 3601)
+		if (serviceId == IService.GET_RANK)
 		{
 			CommonVectorValue commonVectorValue = ISocket.Parse<CommonVectorValue>(data);
-			int num = (int)commonVectorValue.lstIntValue[0];
-			int num2 = (int)commonVectorValue.lstIntValue[1];
+			int page = (int)commonVectorValue.lstIntValue[0];
+			int remain = (int)commonVectorValue.lstIntValue[1];
 			// A reply for the page already shown is ignored.
-			if (num != this.pageNow)
+			if (page != this.pageNow)
 			{
-				this.pageNow = num;
+				this.pageNow = page;
 				this.m_TxtPage.text = string.Empty + (this.pageNow + 1);
 				this.m_GoPrev.SetActive(this.pageNow > 0);
 				// A value above zero at index 1 means another page exists.
-				this.m_GoNext.SetActive(num2 > 0);
-				int num3 = 2;
+				this.m_GoNext.SetActive(remain > 0);
+				int intsPerRow = 2;
 				// The row count comes from the string list. Ints hold page and next flag, then
 				// rank and money per row, so the third row reads ints 6 and 7.
 				int count = commonVectorValue.lstStringValue.Count;
-				List<RankData> list = new List<RankData>();
+				List<RankData> lstRank = new List<RankData>();
 				for (int i = 0; i < count; i++)
 				{
 					RankData rankData = new RankData();
-					rankData.rank = commonVectorValue.lstIntValue[2 + i * num3];
-					rankData.money = commonVectorValue.lstIntValue[2 + i * num3 + 1];
+					rankData.rank = commonVectorValue.lstIntValue[2 + i * intsPerRow];
+					rankData.money = commonVectorValue.lstIntValue[2 + i * intsPerRow + 1];
 					rankData.account = commonVectorValue.lstStringValue[i];
-					list.Add(rankData);
+					lstRank.Add(rankData);
 				}
-				this.m_Pool.SetAdapter<RankData>(list, true);
+				this.m_Pool.SetAdapter<RankData>(lstRank, true);
 			}
 		}
 		return false;

@@ -107,8 +107,8 @@ public class PopupSMHistory : GameListener
 
         switch (serviceId)
         {
-            case 4012:
-            case 10022:
+            case IService.MNSM_CLUB33_HISTORY:
+            case IService.SM_HISTORY:
                 {
                     CommonVectorValue proto = ISocket.Parse<CommonVectorValue>(data);
                     SetProto(proto);

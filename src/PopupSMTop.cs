@@ -65,13 +65,13 @@ public class PopupSMTop : GameListener
         m_PoolBigwin.scrollRect.gameObject.SetActive(false);
         m_GoBoxPage.SetActive(false);
 
-        if (id == 0)
+        if (id == TOP_JACKPOT)
         {
             m_TxtTitle.text = "TOP JACKPOT";
             m_PoolJackpot.scrollRect.gameObject.SetActive(true);
             m_PoolJackpot.ClearAdapter();
         }
-        else if (id == 1)
+        else if (id == TOP_BIGWIN)
         {
             m_TxtTitle.text = "TOP BIGWIN";
             m_PoolBigwin.scrollRect.gameObject.SetActive(true);
@@ -125,11 +125,11 @@ public class PopupSMTop : GameListener
             page = 0;
         }
 
-        if (topNow == 0)
+        if (topNow == TOP_JACKPOT)
         {
             Game.main.session.SMGetTopJackpot(page, gamecode);
         }
-        else if (topNow == 1)
+        else if (topNow == TOP_BIGWIN)
         {
             if (gamecode.Contains("minislot33"))
             {
@@ -162,7 +162,7 @@ public class PopupSMTop : GameListener
 
         SetPage(data.page, remain);
 
-        if (topNow == 0)
+        if (topNow == TOP_JACKPOT)
         {
             int unit = 3;
             int numCell = proto.lstStringValue.Count / unit;
@@ -181,7 +181,7 @@ public class PopupSMTop : GameListener
             }
             m_PoolJackpot.SetAdapter(lst);
         }
-        else if (topNow == 1)
+        else if (topNow == TOP_BIGWIN)
         {
             int unit1 = 5;
             int unit = 3;
@@ -220,7 +220,7 @@ public class PopupSMTop : GameListener
             mapIdToData.Add(id, data);
         }
 
-        DoClickTab(0);
+        DoClickTab(TOP_JACKPOT);
     }
     #endregion
 
@@ -234,13 +234,13 @@ public class PopupSMTop : GameListener
 
         switch (serviceId)
         {
-            case 4013:
-            case 10023:
-            case 3563:
+            case IService.MNSM_CLUB33_BIGWIN:
+            case IService.SM_TOP_BIGWIN:
+            case IService.SM_TOP_JACKPOT:
             {
                 CommonVectorValue proto = ISocket.Parse<CommonVectorValue>(data);
                 // A reply for the tab no longer shown is dropped; that tab asks again when opened.
-                if ((serviceId == 3563 ? TOP_JACKPOT : TOP_BIGWIN) == topNow)
+                if ((serviceId == IService.SM_TOP_JACKPOT ? TOP_JACKPOT : TOP_BIGWIN) == topNow)
                     SetProto(proto);
                 break;
             }

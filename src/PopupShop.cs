@@ -48,7 +48,7 @@ public class PopupShop : GameListener {
 
         // Message id 4 carrying "PopupShop" restarts the fade. The cast requires data to be a
         // string for that id.
-        if ( id == 4 && ((string) data).Equals( "PopupShop" ) ) {
+        if ( id == NetData.CLOSE_POPUP && ((string) data).Equals( "PopupShop" ) ) {
             m_TweenFade.Play( 0 );
         }
 

@@ -56,7 +56,7 @@ public class PopupUpdateGender : GameListener
         }
         switch (serviceId)
         {
-            case 41:
+            case IService.UPDATE_GENDER:
                 GameData.main.iModel.gender = gender;
                 if (onSuccessCB != null)
                 {

@@ -49,7 +49,7 @@ public class PopupUpdatePwd : GameListener
         }
         switch (serviceId)
         {
-            case 33:
+            case IService.UPDATE_PWD:
                 {
                     var proto = ISocket.Parse<CommonString>(data);
                     if (!string.IsNullOrEmpty(proto.value))

@@ -43,7 +43,7 @@ public class PopupUpdateScreenname : GameListener
         }
         switch (serviceId)
         {
-            case 43:
+            case IService.UPDATE_SCREENNAME:
                 GameData.main.iModel.screenname = screenname;
                 if (onSuccessCB != null)
                 {

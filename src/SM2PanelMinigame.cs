@@ -59,7 +59,7 @@ public class SM2PanelMinigame : SMPanelMinigame
 
         switch (serviceId)
         {
-            case 10015:
+            case IService.SM_MINIGAME_PLAY:
                 bem.proto.CommonVectorValue cv1 = ISocket.Parse<bem.proto.CommonVectorValue>(data);
 
                 turn++;
@@ -109,7 +109,7 @@ public class SM2PanelMinigame : SMPanelMinigame
                     }
                 }
                 break;
-            case 10016:
+            case IService.SM_MINIGAME_RESULT:
                 bem.proto.CommonVectorValue cv2 = ISocket.Parse<bem.proto.CommonVectorValue>(data);
 
                 long moneyWin = cv2.lstIntValue[1];
@@ -133,14 +133,14 @@ public class SM2PanelMinigame : SMPanelMinigame
                 }
                 canOpen = false;
 
-                GameData.main.SetBalance((long)moneyBalance);
-                m_BoxMoney.SetMoney((long)moneyBalance);
+                GameData.main.SetBalance(moneyBalance);
+                m_BoxMoney.SetMoney(moneyBalance);
 
                 StartCoroutine(Util.Delay(delegate ()
                 {
                     if (this.callback != null)
                     {
-                        this.callback((long)moneyWin);
+                        this.callback(moneyWin);
                     }
                 }, 2f));
                 break;

@@ -22,7 +22,7 @@ public class SM3PanelMinigame : SMPanelMinigame
 
         switch (serviceId)
         {
-            case 10015:
+            case IService.SM_MINIGAME_PLAY:
                 bem.proto.CommonVectorValue cv = ISocket.Parse<bem.proto.CommonVectorValue>(data);
 
                 int id = (int)cv.lstIntValue[0];
@@ -64,7 +64,7 @@ public class SM3PanelMinigame : SMPanelMinigame
                     m_TxtWin.text = Util.FormatKoinK(this.win);
                 }, 1.4f));
                 break;
-            case 10016:
+            case IService.SM_MINIGAME_RESULT:
                 bem.proto.CommonVectorValue cv2 = ISocket.Parse<bem.proto.CommonVectorValue>(data);
 
                 long moneyWin = cv2.lstIntValue[1];
@@ -72,7 +72,7 @@ public class SM3PanelMinigame : SMPanelMinigame
 
                 // The balance is set at once, but the reveal and the callback each wait 2 seconds.
                 // The callback therefore fires 4 seconds after this message.
-                GameData.main.SetBalance((long)moneyBalance);
+                GameData.main.SetBalance(moneyBalance);
 
                 StartCoroutine(Util.Delay(delegate ()
                 {
@@ -107,7 +107,7 @@ public class SM3PanelMinigame : SMPanelMinigame
                     {
                         if (this.callback != null)
                         {
-                            this.callback((long)moneyWin);
+                            this.callback(moneyWin);
                         }
                     }, 2f));
                 }, 2f));

@@ -26,7 +26,7 @@ public class SM4PanelMinigame : SMPanelMinigame
 
         switch (serviceId)
         {
-            case 10015:
+            case IService.SM_MINIGAME_PLAY:
                 bem.proto.CommonVectorValue cv1 = ISocket.Parse<bem.proto.CommonVectorValue>(data);
 
                 turn++;
@@ -62,7 +62,7 @@ public class SM4PanelMinigame : SMPanelMinigame
                     }
                 }
                 break;
-            case 10016:
+            case IService.SM_MINIGAME_RESULT:
                 bem.proto.CommonVectorValue cv2 = ISocket.Parse<bem.proto.CommonVectorValue>(data);
 
                 // The first value is a flag, and 1 opens the card panel. The values after it are
@@ -104,7 +104,7 @@ public class SM4PanelMinigame : SMPanelMinigame
                     }, 2f));
                 }
                 break;
-            case 10035:
+            case IService.SM_25LINE_SELECT_RATE:
                 bem.proto.CommonVectorValue cv3 = ISocket.Parse<bem.proto.CommonVectorValue>(data);
 
                 // Layout: selected card id, total multiplier, money won, balance, then one rate
@@ -136,7 +136,7 @@ public class SM4PanelMinigame : SMPanelMinigame
                     {
                         if (this.callback != null)
                         {
-                            this.callback((long)moneyWin);
+                            this.callback(moneyWin);
                         }
                     }, 2f));
                 });

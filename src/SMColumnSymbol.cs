@@ -282,10 +282,10 @@ public class SMColumnSymbol : MonoBehaviour {
 	/// Starts the symbol yOffset below its target and eases back up, which gives the landing
 	/// bounce. DOKill stops a previous tween on the same transform first.
 	/// </summary>
-	private void PlayTweenStop(SMSymbol go, float yTo, float yOffset) {
-		go.anchoredPosition = new Vector2 (go.anchoredPosition.x, yTo - yOffset);
-		go.rectTransform.DOKill ();
-		go.rectTransform.DOAnchorPosY (yTo, 0.5f).SetEase (Ease.InOutBack);
+	private void PlayTweenStop(SMSymbol symbol, float yTo, float yOffset) {
+		symbol.anchoredPosition = new Vector2 (symbol.anchoredPosition.x, yTo - yOffset);
+		symbol.rectTransform.DOKill ();
+		symbol.rectTransform.DOAnchorPosY (yTo, 0.5f).SetEase (Ease.InOutBack);
 	}
 
 	private List<float> GetYSort() {
