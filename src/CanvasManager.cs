@@ -41,21 +41,21 @@ public class CanvasManager : MonoBehaviour {
     /// </summary>
     public Transform GetTransformMinigame() {
         string name = "Minigame";
-        Transform transform = FindChildOfPopup(name);
-        if (transform == null) {
-            transform = new GameObject(name, typeof(RectTransform)).transform;
-            transform.SetParent(transformPopup);
-            transform.localPosition = Vector3.zero;
-            transform.localScale = Vector3.one;
+        Transform minigame = FindChildOfPopup(name);
+        if (minigame == null) {
+            minigame = new GameObject(name, typeof(RectTransform)).transform;
+            minigame.SetParent(transformPopup);
+            minigame.localPosition = Vector3.zero;
+            minigame.localScale = Vector3.one;
             // Placed first so the other popup children draw above the mini-game.
-            transform.SetAsFirstSibling();
-            RectTransform rt = transform.GetComponent<RectTransform>();
+            minigame.SetAsFirstSibling();
+            RectTransform rt = minigame.GetComponent<RectTransform>();
             rt.anchorMin = Vector2.zero;
             rt.anchorMax = Vector2.one;
             rt.offsetMin = Vector2.zero;
             rt.offsetMax = Vector2.zero;
         }
-        return transform;
+        return minigame;
     }
 	#endregion
 	#region Unity's

@@ -141,13 +141,13 @@ public class Card : MonoBehaviour
     public void SetCardId(int id)
     {
         cardId = id;
-        string _assetCard = GetCardAsset(id, gamecode);
+        string assetCard = GetCardAsset(id, gamecode);
 
-        m_ImgCard.sprite = Util.LoadSpriteCard(_assetCard);
+        m_ImgCard.sprite = Util.LoadSpriteCard(assetCard);
 
         // Only face cards get the "_id" suffix, so every back-facing card shares the name
         // "card_back".
-        name = _assetCard + (id >= 0 && id <= 51 ? "_" + id : "");
+        name = assetCard + (id >= 0 && id <= 51 ? "_" + id : "");
     }
 
     /// <summary>

@@ -13,8 +13,7 @@ public class CellHomeEvent : MonoBehaviour
 
     public void DoClick()
     {
-        int type = data.type;
-        switch (type)
+        switch (data.type)
         {
             case (int)HomeEventType.EVENT_GAME:
                 {

@@ -11,7 +11,7 @@ public class CellMNTXChat : MonoBehaviour
 
     public void SetData(ChatData data)
     {
-        string colorLiver = "#ff0";
+        string colorSender = "#ff0";
         string colorText = "#fff";
 
         string strSender = data.sender;
@@ -19,17 +19,17 @@ public class CellMNTXChat : MonoBehaviour
         // are removed from the shown name.
         if (strSender.Equals("@ADMIN@"))
         {
-            colorLiver = colorText = "#00ff00";
+            colorSender = colorText = "#00ff00";
             strSender = strSender.Replace("@", "");
         }
         else if (strSender.Equals("@SUPPORT@"))
         {
-            colorLiver = colorText = "#00ffff";
+            colorSender = colorText = "#00ffff";
             strSender = strSender.Replace("@", "");
         }
 
         // Name and message are wrapped separately, so each keeps its own colour.
-        m_TxtChat.text = (strSender + ": ").StringColor(colorLiver) + data.message.StringColor(colorText);
+        m_TxtChat.text = (strSender + ": ").StringColor(colorSender) + data.message.StringColor(colorText);
     }
 
     public Vector2 CalculateSizeDelta()

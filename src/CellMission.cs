@@ -46,7 +46,7 @@ public class CellMission : MonoBehaviour
         m_GoBtnReceive.SetActive(false);
         m_GoTxtReceived.SetActive(false);
 
-        if (data.status == 0)
+        if (data.status == MissionData.STT_NOT_RECEIVED)
         {
             if (data.currentPoint >= data.totalPoint)
             {
@@ -55,7 +55,7 @@ public class CellMission : MonoBehaviour
             }
             m_GoNotReceive.SetActive(true);
         }
-        else if (data.status == 1)
+        else if (data.status == MissionData.STT_RECEIVED)
         {
             m_GoTxtReceived.SetActive(true);
         }

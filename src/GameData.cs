@@ -81,7 +81,7 @@ public class GameData
 	{
 		User user = proto.user;
 		GamePrefs.isLoggedIn = true;
-		if (GamePrefs.LastLoginType == 1)
+		if (GamePrefs.LastLoginType == (int)Constants.LoginType.Normal)
 		{
 			GamePrefs.Username = user.username;
 			GamePrefs.Password = iModel.password;
@@ -172,15 +172,15 @@ public class GameData
 
 	public List<MoneyData> GetAllJackpotFromCode(string parent)
 	{
-		List<MoneyData> list = new List<MoneyData>();
+		List<MoneyData> jackpots = new List<MoneyData>();
 		foreach (KeyValuePair<string, MoneyData> item in mapCodeToMoneyJackpot)
 		{
 			if (item.Key.Contains(parent))
 			{
-				list.Add(item.Value);
+				jackpots.Add(item.Value);
 			}
 		}
-		return list;
+		return jackpots;
 	}
 
 	public SMConfigData GetSMConfigDataFromCode(string code)

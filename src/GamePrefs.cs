@@ -19,12 +19,12 @@ public class GamePrefs
 	{
 		get
 		{
-			return PlayerPrefs.GetInt("key_remember", 1) == 1;
+			return PlayerPrefs.GetInt(KEY_REMEMBER, 1) == 1;
 		}
 		set
 		{
-			int value2 = (value ? 1 : 0);
-			PlayerPrefs.SetInt("key_remember", value2);
+			int remember = (value ? 1 : 0);
+			PlayerPrefs.SetInt(KEY_REMEMBER, remember);
 		}
 	}
 
@@ -32,12 +32,12 @@ public class GamePrefs
 	{
 		get
 		{
-			return PlayerPrefs.GetInt("key_last_login_type", 0);
+			return PlayerPrefs.GetInt(KEY_LAST_LOGIN_TYPE, (int)Constants.LoginType.None);
 		}
 		set
 		{
-			int value2 = ((value == 1 && !Remember) ? 0 : value);
-			PlayerPrefs.SetInt("key_last_login_type", value2);
+			int loginType = ((value == (int)Constants.LoginType.Normal && !Remember) ? (int)Constants.LoginType.None : value);
+			PlayerPrefs.SetInt(KEY_LAST_LOGIN_TYPE, loginType);
 		}
 	}
 
@@ -45,12 +45,12 @@ public class GamePrefs
 	{
 		get
 		{
-			return PlayerPrefs.GetString("key_username", "");
+			return PlayerPrefs.GetString(KEY_USERNAME, "");
 		}
 		set
 		{
-			string value2 = (Remember ? value : "");
-			PlayerPrefs.SetString("key_username", value2);
+			string username = (Remember ? value : "");
+			PlayerPrefs.SetString(KEY_USERNAME, username);
 		}
 	}
 
@@ -62,12 +62,12 @@ public class GamePrefs
 	{
 		get
 		{
-			return Decrypt(PlayerPrefs.GetString("key_password", ""));
+			return Decrypt(PlayerPrefs.GetString(KEY_PASSWORD, ""));
 		}
 		set
 		{
-			string value2 = (Remember ? value : "");
-			PlayerPrefs.SetString("key_password", Encrypt(value2));
+			string password = (Remember ? value : "");
+			PlayerPrefs.SetString(KEY_PASSWORD, Encrypt(password));
 		}
 	}
 
@@ -75,7 +75,7 @@ public class GamePrefs
 	{
 		isLoggedIn = false;
 		Remember = true;
-		LastLoginType = 4;
+		LastLoginType = (int)Constants.LoginType.Logout;
 	}
 
 	static Aes DeviceAes()

@@ -6,12 +6,12 @@ public class INotify : MonoBehaviour
     [SerializeField]
     private Text m_TxtNotify;
 
-    public void SetNotify(int num)
+    public void SetNotify(int count)
     {
-        m_TxtNotify.text = num + "";
+        m_TxtNotify.text = count + "";
         // Zero or a negative count hides the whole badge. The text is still written, so it is
         // correct when shown again.
-        gameObject.SetActive(num > 0);
+        gameObject.SetActive(count > 0);
     }
 
     // Use this for initialization

@@ -57,11 +57,11 @@ public class IndicatorView : MonoBehaviour
         }
         Vector2 sizeDelta = new Vector2(radius * 2, radius * 2);
 
-        int currentChild = m_IndicatorParent.childCount;
+        int childCount = m_IndicatorParent.childCount;
         // Existing children are reused before new dots are loaded.
         for (int i = 0; i < count; i++)
         {
-            if (i < currentChild)
+            if (i < childCount)
             {
                 Transform child = m_IndicatorParent.GetChild(i);
                 child.gameObject.SetActive(true);
