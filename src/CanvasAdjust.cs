@@ -11,7 +11,7 @@ public class CanvasAdjust : MonoBehaviour {
         float aspectRatio16_9 = 16.0f / 9.0f;
         // Screens at 16:9 or narrower match width, wider ones match height; e.g. 1920x1080 (1.78)
         // matches width, 2340x1080 (2.17) height.
-        if ((float)Screen.width / (float)Screen.height <= aspectRatio16_9) {
+        if ((float)Screen.width / Screen.height <= aspectRatio16_9) {
             m_CanvasScaler.matchWidthOrHeight = 0;
         }
         else {

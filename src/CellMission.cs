@@ -33,7 +33,7 @@ public class CellMission : MonoBehaviour
 
         // A zero total gives 0 instead of dividing by zero. For example, 3 of 4 points gives fill
         // 0.75 and "75%".
-        float val = data.totalPoint == 0 ? 0 : (float)data.currentPoint / (float)data.totalPoint;
+        float val = data.totalPoint == 0 ? 0 : (float)data.currentPoint / data.totalPoint;
 
         float percent = val * 100.0f;
         m_ImgFill.fillAmount = val;

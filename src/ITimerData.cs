@@ -55,7 +55,7 @@ public struct ITimerData {
         else if (obj is long)
             return this == (long)obj;
         else if (obj is int)
-            return this == (long)(int)obj;
+            return this == (int)obj;
         return false;
     }
     public override int GetHashCode() {
