@@ -103,8 +103,10 @@ public class DiceTests : IDisposable
 		Assert.Equal("dice_" + dp.p3, Sprite("PopupMNTX/Dice3"));
 		World.Until(() => World.Text("PopupMNTX/m_TxtSmallTime").StartsWith("9"));
 		Assert.False(World.Active("PopupMNTX/m_GoBoxBigTime"));
+		int rounds;
 		lock (server.gate)
-			AssertDots(server.diceRounds.Count, last);
+			rounds = server.diceRounds.Count;
+		AssertDots(rounds, last);
 	}
 
 	[Fact]
@@ -127,8 +129,10 @@ public class DiceTests : IDisposable
 		Assert.Equal("dice_" + dp.p2, Sprite("PopupMNTX/Dice2"));
 		// The shake's faster spin is back to normal speed.
 		Assert.Equal(1f, World.host.Find("PopupMNTX/m_DiaAnim").GetComponent<SpineHandler>().state.TimeScale);
+		int rounds;
 		lock (server.gate)
-			AssertDots(server.diceRounds.Count, last);
+			rounds = server.diceRounds.Count;
+		AssertDots(rounds, last);
 		long win = last.Side() == 1 ? 2000 : 10000;
 		World.Until(() => World.Text("m_PanelEffect/KoinEffect(Clone)/m_TxtLight") == "+" + Util.FormatKoinK(win));
 		Assert.Equal(Server.START_BALANCE - 6000 + win, GameData.main.GetBalance());
